@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+namespace Norvelix
+{
+	public class GridBoardLine : MonoBehaviour
+	{
+		public GridBoardMoveData m_moveData;
+		public Image m_image;
+		public List<Sprite> m_sprites = new List<Sprite>();
+
+		public void SetShow(bool flag)
+		{
+			gameObject.SetActive(flag);
+		}
+
+		public void Render(int idx)
+		{
+			SetShow(true);
+
+			// Out of range colour indices fall back to the first or last sprite; an empty sprite
+			// list throws.
+			int i = Mathf.Clamp(idx, 0, m_sprites.Count - 1);
+
+			m_image.sprite = m_sprites[i];
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Norvelix
+{
+    /// <summary>
+    /// Decides whether an opener button can be tapped.
+    /// </summary>
+    public interface IButtonOpenerCondition
+    {
+        bool CanTap();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Norvelix
+{
+    /// <summary>
+    /// Starts purchases and restores.
+    /// </summary>
+    public interface IStoreAdapter
+    {
+        void MakePurchase(string productId);
+
+        void RestorePurchases();
+    }
+}

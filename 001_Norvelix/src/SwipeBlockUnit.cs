@@ -1,0 +1,127 @@
+using System;
+using UnityEngine;
+
+namespace Norvelix
+{
+    [RequireComponent(typeof(SwipeableObject))]
+    public class SwipeBlockUnit : MonoBehaviour, ISwipeListener, ISwipeBlocksUnit
+    {
+        [SerializeField] public SwipeAxis m_swipeAxis;
+        /// <summary>
+        /// The axis enum as an int, used as the Vector2 component index for single-axis blocks.
+        /// </summary>
+        private int m_swipeAx;
+        [SerializeField] private float m_maxMagnitude = 200;
+        
+        public RectTransform m_rectTransform;
+
+        private bool m_isSwiping;
+        private Vector2 m_moveCandidatePos;
+        private Vector2 m_originPos;
+
+        [SerializeField] public SfxComponent m_sfxComponent;
+
+
+        #region ISwipeBlocksUnit
+
+        public void Setup(PuzzleEntity puzzleEntity)
+        {
+            // The origin is captured before reset, so Reset always returns the block to where
+            // Setup found it.
+            m_originPos = m_rectTransform.anchoredPosition;
+            ResetBlocksUnit();
+
+            m_swipeAx = Convert.ToInt32(m_swipeAxis);
+
+            if (m_sfxComponent != null)
+            {
+                m_sfxComponent.Setup(puzzleEntity.GetGameStarter().GetGameEngine().GetSystem<AudioManager>());
+            }
+        }
+
+        public RectTransform GetRectTransform()
+        {
+            return m_rectTransform;
+        }
+
+        public Vector2 GetCandidatePos()
+        {
+            return m_rectTransform.anchoredPosition + m_moveCandidatePos;
+        }
+
+        public void SwipeToCandidatePos(bool flag)
+        {
+            if (flag)
+            {
+                // Applying the move clears it, so the same delta is not added again on the next
+                // update.
+                m_rectTransform.anchoredPosition += m_moveCandidatePos;
+                m_moveCandidatePos = Vector2.zero;
+            }
+        }
+
+        public bool IsSwiping()
+        {
+            return m_isSwiping;
+        }
+
+        public void ResetBlocksUnit()
+        {
+            m_rectTransform.anchoredPosition = m_originPos;
+            m_isSwiping = false;
+            m_moveCandidatePos = Vector2.zero;
+        }
+
+        #endregion
+
+
+        #region ISwipeListener
+
+        public void OnStartSwipe(SwipeMovement swipeMov, Vector2 deltaPos)
+        {
+            m_isSwiping = true;
+        }
+
+        public void OnSwiping(SwipeMovement swipeMov, Vector2 deltaPos)
+        {
+            // Delta is the whole swipe from its start, capped at m_maxMagnitude.
+            var candidateMovePos = Vector2.ClampMagnitude(swipeMov.Delta, m_maxMagnitude);
+
+            if (m_swipeAxis == SwipeAxis.Both)
+            {
+                // both only.
+
+                Vector2 pos = Vector2.zero;
+                // Movement keeps only the stronger axis; a tie gives vertical motion.
+                pos.x = Mathf.Abs(candidateMovePos.x) > Mathf.Abs(candidateMovePos.y) ? candidateMovePos.x : 0;
+                pos.y = pos.x != 0 ? 0 : candidateMovePos.y;
+                m_moveCandidatePos = pos;
+            }
+            else if (m_swipeAxis != SwipeAxis.None)
+            {
+                m_moveCandidatePos[m_swipeAx] = candidateMovePos[m_swipeAx];
+            }
+            
+        }
+
+        public void OnEndSwipe(SwipeMovement swipeMov)
+        {
+            m_isSwiping = false;
+            // Releasing drops any move not yet applied.
+            m_moveCandidatePos = Vector2.zero;
+
+            if (m_sfxComponent != null)
+            {
+                m_sfxComponent.Play();
+            }
+        }
+
+        public void OnHoldSwipe(SwipeMovement swipeMov)
+        {
+
+        }
+
+        #endregion
+    }
+
+}
