@@ -3,14 +3,6 @@ using UnityEngine.UI;
 
 namespace Norvelix
 {
-    [System.Serializable]
-    public class DialogEntityData
-    {
-        public string m_entityId;
-        public string m_actorSprite;
-        public string m_actorFace;
-    }
-
     /// <summary>
     /// Portrait, face and eye images for one speaker, plus its text label.
     /// </summary>

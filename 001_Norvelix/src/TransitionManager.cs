@@ -4,14 +4,6 @@ using System.Collections.Generic;
 
 namespace Norvelix
 {
-    public interface ITransition
-	{
-        string GetTransitionName();
-		void Play();
-		void Stop();
-		bool IsPlaying();
-		void FastForward();
-	}
 	
 	internal class TransitionTask
 	{
