@@ -23,7 +23,7 @@ namespace Norvelix
                 // Only observers that implement IGenericObserver<T> for this message type receive
                 // it, and the rest are skipped.
                 if (m_observers[i] is IGenericObserver<T>) {
-                    ((m_observers[i] as IGenericObserver<T>).ReceiveMessage(msg));
+                    (m_observers[i] as IGenericObserver<T>).ReceiveMessage(msg);
                 }
             }
         }

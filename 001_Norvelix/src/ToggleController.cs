@@ -5,11 +5,12 @@ namespace Norvelix
 {
     /// <summary>
     /// Remembers the last toggled unit and, after every toggle, tells listeners that unit's new
-    /// state.
+    /// state. It also keeps the tapped units in tap order as a selection, until Clear.
     /// </summary>
     public class ToggleController {
         public List<IToggleListener> m_toggleListeners = new List<IToggleListener>();
         private IToggleableUnit m_toggledUnit;
+        private List<IToggleableUnit> m_toggleables = new List<IToggleableUnit>();
 
         public void AddToggleListener(IToggleListener listener) 
         {
@@ -22,7 +23,10 @@ namespace Norvelix
             m_toggleListeners.Add(listener);
         }
 
-        public void AddToggleable(IToggleableUnit toggleable, bool exclusive = false) 
+        /// <summary>
+        /// Returns false when the unit was already in the selection; it is still toggled.
+        /// </summary>
+        public bool AddToggleable(IToggleableUnit toggleable, bool exclusive = false) 
         {
 
             // Re-tapping the same unit toggles only that unit. In non-exclusive mode the previous
@@ -39,6 +43,40 @@ namespace Norvelix
             // Listeners get the state of the unit just tapped, not the state of the one toggled
             // back.
             OnSetToggle(m_toggledUnit.ToggleFlag());
+
+            if (m_toggleables.Contains(toggleable))
+            {
+                return false;
+            }
+            m_toggleables.Add(toggleable);
+            return true;
+        }
+
+        public List<IToggleableUnit> GetToggleables()
+        {
+            return m_toggleables;
+        }
+
+        public bool Contains(IToggleableUnit toggleable)
+        {
+            return m_toggleables.Contains(toggleable);
+        }
+
+        /// <summary>
+        /// Toggles back the selected units that are still on, then forgets the selection and the
+        /// last toggled unit.
+        /// </summary>
+        public void Clear()
+        {
+            for (int i = 0; i < m_toggleables.Count; i++)
+            {
+                if (m_toggleables[i].ToggleFlag())
+                {
+                    m_toggleables[i].SetToggle();
+                }
+            }
+            m_toggleables.Clear();
+            m_toggledUnit = null;
         }
 
         private void OnSetToggle(bool flag) {

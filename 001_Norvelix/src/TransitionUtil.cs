@@ -17,7 +17,7 @@ namespace Norvelix
         {
             Color endColor = img.color;
             // Adds the color to the current one; channels above 1 are not clamped here.
-            endColor = (colorData.m_tween.m_tweenType == TweenType.From) ? colorData.m_color : endColor + colorData.m_color;
+            endColor = (colorData.m_tween.m_tweenType == TweenType.To) ? colorData.m_color : endColor + colorData.m_color;
 
             img.DOColor(endColor, colorData.m_tween.m_duration)
                 .SetDelay(colorData.m_tween.m_delay)
@@ -28,7 +28,7 @@ namespace Norvelix
         public void SetRotation(RectTransform rectTrans, RotationData rotation)
         {
             // Relative rotation floors the sum to whole degrees, then wraps it into 0 to 360.
-            float endRotation = (rotation.m_tween.m_tweenType == TweenType.From)
+            float endRotation = (rotation.m_tween.m_tweenType == TweenType.To)
                 ? rotation.m_rotation
                 : Mathf.Floor(rectTrans.eulerAngles.z + rotation.m_rotation);
 
@@ -53,7 +53,7 @@ namespace Norvelix
                 // target, so relative points chain from listed values.
                 Vec2 from = i == 0 ? new Vec2(pos.x, pos.y) : movements.m_points[i - 1];
                 // m_tweens must have at least as many entries as m_points.
-                Vec2 to = (movements.m_tweens[i].m_tweenType == TweenType.From)
+                Vec2 to = (movements.m_tweens[i].m_tweenType == TweenType.To)
                     ? movements.m_points[i]
                     : from + movements.m_points[i];
 
@@ -96,7 +96,7 @@ namespace Norvelix
 
         public void SetFade(Image img, FadeData fadeData)
         {
-            float endAlpha = (fadeData.m_tween.m_tweenType == TweenType.From) ? fadeData.m_alpha : img.color.a + fadeData.m_alpha;
+            float endAlpha = (fadeData.m_tween.m_tweenType == TweenType.To) ? fadeData.m_alpha : img.color.a + fadeData.m_alpha;
 
             img.DOFade(endAlpha, fadeData.m_tween.m_duration)
                 .SetDelay(fadeData.m_tween.m_delay)

@@ -1,0 +1,168 @@
+// Stand-in for the Unity IAP billing service (UnityEngine.Purchasing): answers unpaid (every purchase fails with PaymentDeclined, Apple restore answers false) unless a test's own call sets UnityPurchasing.TestAcceptPurchases.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public enum PurchaseProcessingResult { Complete, Pending }
+
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+
+    public class ProductDefinition
+    {
+        public string id;
+        public string storeSpecificId;
+        public ProductType type;
+    }
+
+    public class ProductMetadata
+    {
+        public string localizedTitle;
+        public string localizedDescription;
+        public string localizedPriceString;
+        public string isoCurrencyCode;
+        public decimal localizedPrice;
+    }
+
+    public class Product
+    {
+        public ProductDefinition definition;
+        public ProductMetadata metadata;
+        public bool availableToPurchase = true;
+        public bool hasReceipt;
+
+        public Product(string id, ProductType type)
+        {
+            definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            // Placeholder text made from the id: there is no real store catalog.
+            metadata = new ProductMetadata { localizedTitle = id, localizedDescription = id, localizedPriceString = "$0.99", isoCurrencyCode = "USD", localizedPrice = 0.99m };
+        }
+    }
+
+    public class ProductCollection
+    {
+        public Product[] all;
+
+        public ProductCollection(Product[] products)
+        {
+            all = products;
+        }
+
+        public Product WithID(string id)
+        {
+            return Array.Find(all, p => p.definition.id == id);
+        }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; private set; }
+
+        public PurchaseEventArgs(Product product)
+        {
+            purchasedProduct = product;
+        }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+    }
+
+    public interface IStoreExtension { }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance()
+        {
+            return new StandardPurchasingModule();
+        }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal List<Product> m_products = new List<Product>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            m_products.Add(new Product(id, type));
+            return this;
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        // Test hook: only a test's own call sets it; while false every purchase is declined (unpaid).
+        public static bool TestAcceptPurchases;
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var store = new StandInStore(listener, builder.m_products.ToArray());
+            listener.OnInitialized(store, store);
+        }
+    }
+
+    class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
+    {
+        IStoreListener m_listener;
+
+        public ProductCollection products { get; private set; }
+
+        public StandInStore(IStoreListener listener, Product[] all)
+        {
+            m_listener = listener;
+            products = new ProductCollection(all);
+        }
+
+        public void InitiatePurchase(Product product)
+        {
+            if (!UnityPurchasing.TestAcceptPurchases)
+            {
+                m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                return;
+            }
+            product.hasReceipt = true;
+            m_listener.ProcessPurchase(new PurchaseEventArgs(product));
+        }
+
+        public T GetExtension<T>() where T : IStoreExtension
+        {
+            return (T)(object)this;
+        }
+
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            callback(false);
+        }
+    }
+}
