@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Norvelix
 {
     /// <summary>
-    /// Builds DOTween tweens from data; From means an absolute target, otherwise the value is added
+    /// Builds DOTween tweens from data; To means an absolute target, otherwise the value is added
     /// to the current one.
     /// </summary>
     public class TransitionUtil
