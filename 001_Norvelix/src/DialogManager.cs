@@ -101,7 +101,7 @@ namespace Norvelix
                 if(dialog != null)
                 {
                     // With no matching entity the line is skipped, but the step still counts and
-                    // m_isPlaying stays set.
+                    // m_isPlaying stays set until the next Update.
                     DialogEntity entity = m_dialogEntities.Find(x => { return x.EntityId == dialog.m_entityId; });
                     if (null != entity)
                     {
@@ -122,7 +122,7 @@ namespace Norvelix
         {
             if(m_isPlaying)
             {
-                m_typeWriter.UpdateTypeWriter(Time.deltaTime);
+                m_isPlaying = m_typeWriter.UpdateTypeWriter(Time.deltaTime);
             }
         }
     }

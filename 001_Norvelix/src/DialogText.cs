@@ -81,7 +81,7 @@ namespace Norvelix
             Reset();
         }
 
-        public void UpdateTypeWriter(float dt)
+        public bool UpdateTypeWriter(float dt)
         {
             if(m_texts.Count > 0)
             {
@@ -108,6 +108,7 @@ namespace Norvelix
                     curText.m_curText.text = txt;
                 }
             }
+            return m_texts.Count > 0;
         }
     }
 }

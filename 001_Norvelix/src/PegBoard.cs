@@ -104,11 +104,11 @@ namespace Norvelix
                     var rowOffset = m_selectedUnits[TO].Row - m_selectedUnits[FROM].Row;
                     if (Mathf.Abs(rowOffset) == 2)
                     {
-                        // Cross-row jump: two rows apart with column change 0 or ±2 matching the
-                        // triangle's diagonals.
+                        // Cross-row jump: two rows apart with column change 0 or equal to the row
+                        // change, the triangle's diagonals.
                         var tempColOffset = m_selectedUnits[TO].Col - m_selectedUnits[FROM].Col;
 
-                        if (tempColOffset == 0 || Mathf.Abs(tempColOffset) == 2)
+                        if (tempColOffset == 0 || tempColOffset == rowOffset)
                         {
                             return GetUnit(m_selectedUnits[FROM].Row + System.Math.Sign(rowOffset), m_selectedUnits[FROM].Col + System.Math.Sign(tempColOffset));
                         }

@@ -75,11 +75,11 @@ namespace Norvelix
                     {
                         print("restart puzzle");
                         m_curTries = 0;
-                        SetCurStage(0);
                         for(int i = 0; i < m_sequentialProcessors.Count; i++)
                         {
                             m_sequentialProcessors[i].RestartPuzzle();
                         }
+                        SetCurStage(0);
                     }
                 }
             }

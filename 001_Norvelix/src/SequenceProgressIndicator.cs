@@ -93,6 +93,7 @@ namespace Norvelix
                 m_curTries = 0;
                 ResetTries();
             }
+            SetStages(curStage);
             // A running sequence animation is never interrupted, so a result arriving meanwhile
             // shows nothing. Any m_isMatch above -1 counts as correct.
             if(null != m_seq && !m_seq.IsPlayingAny()) 

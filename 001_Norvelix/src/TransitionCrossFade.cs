@@ -37,19 +37,21 @@ namespace Norvelix
 		
 		public void Play()
 		{
-			m_images[0].sprite = m_sprites[m_curSprite];
-			SetCrossFadeImg( m_images[0] );
+			// The visible image keeps the current sprite and fades out; the other takes the next.
+			int cur = (m_images[0].color.a > 0.0f) ? 0 : 1;
+			m_images[cur].sprite = m_sprites[m_curSprite];
+			SetCrossFadeImg( m_images[cur] );
 			
 			// With 3 sprites and m_curSprite at 2, the next sprite wraps to 0; the list needs at
 			// least one sprite and there must be two images.
 			int nextSprite = m_curSprite + 1;
 			if (nextSprite >= m_sprites.Count) { nextSprite = 0; }
 			
-			m_images[1].sprite = m_sprites[nextSprite];
-			SetCrossFadeImg( m_images[1] );
+			m_images[1 - cur].sprite = m_sprites[nextSprite];
+			SetCrossFadeImg( m_images[1 - cur] );
 
-			// The incoming sprite becomes the current one, so the next Play sets it on the first
-			// image.
+			// The incoming sprite becomes the current one, so the next Play keeps it on the image
+			// that then shows.
 			m_curSprite = nextSprite;
 		}
 		

@@ -24,7 +24,7 @@ namespace Norvelix
         public List<MovieclipData> m_clips = new List<MovieclipData>();
 
         /// <summary>
-        /// 0 plays once, -1 loops forever, a positive value is decremented per extra pass.
+        /// 0 plays once, -1 loops forever, a positive value is the number of extra passes.
         /// </summary>
         public int m_loopCount;
         public float m_delay;
@@ -39,12 +39,15 @@ namespace Norvelix
         float m_counter;
         int m_curClip;
         float m_counterDelay;
+        int m_loopsLeft;
 
         void Reset()
         {
             m_counter = 0f;
             m_curClip = 0;
             m_counterDelay = 0f;
+            m_counterClip = 1;
+            m_loopsLeft = m_loopCount;
         }
 
         public string GetTransitionName()
@@ -151,19 +154,19 @@ namespace Norvelix
 
         void CheckShouldLoop()
         {
-            if (m_loopCount == 0)
+            if (m_loopsLeft == 0)
             {
                 m_isPlaying = false;
             }
             else 
             {
-                if (m_loopCount == -1)
+                if (m_loopsLeft == -1)
                 {
                     CheckPingpong();
                 }
-                else if (m_loopCount > 0)
+                else if (m_loopsLeft > 0)
                 {
-                    m_loopCount--;
+                    m_loopsLeft--;
                     CheckPingpong();
                 }
 

@@ -50,7 +50,7 @@ namespace Norvelix
 
         public void Play()
         {
-            // m_shouldStop is ignored here; without a delay Play always starts the particle.
+            // Without a delay the particle is played or stopped at once.
             if (m_delay > 0f)
             {
                 m_timer = new Timer(m_delay);
@@ -61,7 +61,14 @@ namespace Norvelix
 
                 if (null != pm)
                 {
-                    pm.PlayParticle(m_particleId);
+                    if (m_shouldStop)
+                    {
+                        pm.StopParticle(m_particleId);
+                    }
+                    else
+                    {
+                        pm.PlayParticle(m_particleId);
+                    }
                 }
             }
         }

@@ -46,12 +46,11 @@ namespace Norvelix
             m_isMoving = true;
             Vector2 pos = rectTransform.anchoredPosition;
             m_sequence = DOTween.Sequence();
+            // Each step starts from the previous step's target.
+            Vec2 from = new Vec2(pos.x, pos.y);
 
             for (int i = 0; i < movements.m_points.Count; i++)
             {
-                // Each step after the first starts from the previous raw point, not its computed
-                // target, so relative points chain from listed values.
-                Vec2 from = i == 0 ? new Vec2(pos.x, pos.y) : movements.m_points[i - 1];
                 // m_tweens must have at least as many entries as m_points.
                 Vec2 to = (movements.m_tweens[i].m_tweenType == TweenType.To)
                     ? movements.m_points[i]
@@ -61,6 +60,7 @@ namespace Norvelix
                     .SetDelay(movements.m_tweens[i].m_delay)
                     .SetEase(movements.m_tweens[i].m_easeType)
                     .SetLoops(movements.m_tweens[i].m_loop.m_loopCount, movements.m_tweens[i].m_loop.m_loopType));
+                from = to;
             }
 
             if (null != callback)
@@ -168,12 +168,17 @@ namespace Norvelix
         public void SetComplete(Image img)
         {
             img.DOComplete(false);
-            img.rectTransform.DOComplete(false);
+            SetComplete(img.rectTransform);
         }
 
         public void SetComplete(RectTransform rT)
         {
             rT.DOComplete(false);
+            // Tweens nested in the move sequence are not reached through their target.
+            if (null != m_sequence)
+            {
+                m_sequence.Complete(true);
+            }
         }
 
         public void Stop(Image img)

@@ -111,19 +111,19 @@ namespace Norvelix
         }
 
         /// <summary>
-        /// True only when every transition is playing, and also when there are none.
+        /// True when any transition is playing.
         /// </summary>
         public bool IsPlayingAny()
         {
             foreach (KeyValuePair<string, ITransition> it in m_transitions)
             {
-                if (!it.Value.IsPlaying())
+                if (it.Value.IsPlaying())
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
     }
 }

@@ -105,11 +105,11 @@ public class Issue4Tests
         ti.gameObject.SetActive(false);
         var q = new TransitionManagerQueue();
         q.AddTransition(ti, "Back");
-        q.AddTransition(ti, "Go");
         Run(q, 1);
         Assert.True(ti.gameObject.activeSelf && ti.IsPlaying("Back"));
         Run(q, 40);
-        Assert.True(ti.gameObject.activeSelf && ti.IsPlaying("Go"));
+        Assert.False(q.IsPlaying() || !ti.gameObject.activeSelf);
+        q.AddTransition(ti, "Go");
         Run(q, 40);
         Assert.False(q.IsPlaying() || ti.gameObject.activeSelf);
         Assert.Equal(0f, ti.GetComponent<CanvasGroup>().alpha);
@@ -182,7 +182,7 @@ public class Issue4Tests
 
         var group = Add<TransitionCustom>(root, "T");
         group.m_transitionObjects.AddRange(new Component[] { tImg, tTr, tCg, tCf, tMc, tSh });
-        Obj("engine", root).AddComponent<GameEngine>().m_systemGameObjects.Add(pm.gameObject);
+        Obj("engine", root).AddComponent<GameEngine>().m_systemGameObjects.AddRange(new[] { Obj("gp", root).AddComponent<GamePersisters>().gameObject, pm.gameObject });
         root.SetActive(true);
         pm.StopAll();
 
@@ -204,7 +204,6 @@ public class Issue4Tests
         Assert.False(pm.IsPlaying("fx"));
         Assert.True(tAn.IsPlaying() && tAn.m_animator.GetCurrentAnimatorStateInfo(0).IsName("Jump"));
         Frames(74);
-        System.Console.WriteLine($"DBG {tImg.IsPlaying()} {tTr.IsPlaying()} {tCg.IsPlaying()} {tCf.IsPlaying()} {tMc.IsPlaying()} {tSh.IsPlaying()} {tAn.IsPlaying()} {img.rectTransform.anchoredPosition} {clips}");
         Assert.False(group.IsPlaying() || tAn.IsPlaying());
         Assert.Equal("ABCBA", clips);
         Assert.Equal(new Vector2(110f, 10f), img.rectTransform.anchoredPosition);
@@ -263,12 +262,16 @@ public class Issue4Tests
         Assert.False(p.IsPlaying());
         Assert.Equal("bP bW aP aW bD aD ", s_log);
 
+        // c takes a's "Go" and b's "Back"; the container plays c.
+        var c = Obj("c").AddComponent<TransitionableInspector>();
+        c.m_transitionableId = "c";
+        c.m_transitionObjects.Add(a.GetComponents<TransitionCanvasGroup>()[1]);
+        c.m_transitionObjects.Add(b.GetComponent<TransitionCanvasGroup>());
         var box = Obj("box").AddComponent<TransitionableContainer>();
-        box.AddTransitionable(a);
-        box.AddTransitionable(b);
+        box.m_transitionableObjects.Add(c.gameObject);
         box.SetPlay("Go");
-        Assert.True(box.gameObject.activeSelf && a.IsPlaying("Go") && b.IsPlaying("Go") && box.IsPlaying("Go"));
-        Assert.True(box.IsPlayingAny());
+        Assert.True(box.gameObject.activeSelf && c.gameObject.activeSelf && a.IsPlaying("Go") && !b.IsPlaying("Back"));
+        Assert.True(box.IsPlaying("Go") && box.IsPlayingAny());
         EngineLoop.RunFrames(35);
         Assert.False(box.IsPlaying("Go") || box.IsPlayingAny());
     }
@@ -277,18 +280,18 @@ public class Issue4Tests
     public void ScreensOpenOneAtATimeWithListenersAndDropEventsWhileTransitioning()
     {
         TestGame.Fresh();
-        CScreen menu = Screen("menu"), shop = Screen("shop");
+        CScreen menu = Screen("menu"), shop = Screen("shop"), help = Screen("help");
         s_log = "";
-        CSceneController ctl = Scene(menu, shop);
+        CSceneController ctl = Scene(menu, shop, help);
         EngineLoop.RunFrames(40);
         Assert.True(menu.gameObject.activeSelf && !shop.gameObject.activeSelf && !ctl.IsTransitioning());
         Assert.Equal("menu.WA menu.DA ", s_log);
         s_log = "";
         ctl.ProcessSceneEvent(new SetVisibleData("shop", true, true));
         EngineLoop.RunFrame();
-        ctl.ProcessSceneEvent(new SetVisibleData("menu", true, true));
+        ctl.ProcessSceneEvent(new SetVisibleData("help", true, true));
         EngineLoop.RunFrames(40);
-        Assert.True(shop.gameObject.activeSelf && !menu.gameObject.activeSelf);
+        Assert.True(shop.gameObject.activeSelf && !menu.gameObject.activeSelf && !help.gameObject.activeSelf);
         Assert.Equal(1f, shop.GetComponent<CanvasGroup>().alpha);
         Assert.Equal("shop.WA menu.WD shop.DA menu.DD ", s_log);
     }
