@@ -15,6 +15,8 @@ namespace Norvelix
         public PuzzleGeneratorData m_puzzleGeneratorData;
         public List<ToggleUnit> m_toggleUnits = new List<ToggleUnit> ();
         private ToggleController m_toggleController;
+        [Tooltip("objects with an IToggleListener that hear every toggle")]
+        public List<GameObject> m_listenerObjects = new List<GameObject> ();
 		public SfxComponent m_sfxToggle;
 
 		#region IPuzzleGenerator implementation
@@ -32,6 +34,11 @@ namespace Norvelix
         public void Init (PuzzleEntity puzzleEntity)
         {
             m_toggleController = new ToggleController ();
+            for (int i = 0; i < m_listenerObjects.Count; i++) {
+                IToggleListener listener = m_listenerObjects [i].GetComponent<IToggleListener> ();
+                listener.SetupToggleListener ();
+                m_toggleController.AddToggleListener (listener);
+            }
             // Child ToggleUnits are gathered only when the inspector list is empty. A filled list
             // is used exactly as given.
             if (m_toggleUnits.Count == 0) {

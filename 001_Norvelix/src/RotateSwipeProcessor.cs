@@ -43,7 +43,7 @@ namespace Norvelix {
             }
           } else {
             float curAngle = MathExtensions.ClampAngle(m_rotateUnits[i].GetRotation(), 0, 360);
-            float diffAngle = Mathf.Abs(curAngle - stageTarget[i]);
+            float diffAngle = Mathf.Abs(Mathf.DeltaAngle(curAngle, stageTarget[i]));
             
             if (diffAngle > m_leeway) {
               isCorrect = false;
@@ -100,9 +100,9 @@ namespace Norvelix {
 
       if (m_isSnappable) {
         float curRot = rotateUnit.GetRotation();
-        // 360 is not a snap point, so angles above 340 snap to 0. With eight steps, 350 snaps to 0
-        // rather than 315.
-        curRot = curRot > 340 ? 0 : curRot;
+        // 360 is not a snap point, so angles past the last half step snap to 0. With eight steps,
+        // 350 snaps to 0 rather than 315.
+        curRot = curRot > 360 - 180f / m_totalRotation ? 0 : curRot;
         float nearestRot = MathExtensions.GetNearestPoint(curRot, m_snaps);
         rotateUnit.SetRotation(nearestRot);
       }

@@ -18,6 +18,7 @@ namespace Norvelix
         private bool m_isSwiping;
         private Vector2 m_moveCandidatePos;
         private Vector2 m_originPos;
+        private Vector2 m_swipeStartPos;
 
         [SerializeField] public SfxComponent m_sfxComponent;
 
@@ -80,12 +81,14 @@ namespace Norvelix
         public void OnStartSwipe(SwipeMovement swipeMov, Vector2 deltaPos)
         {
             m_isSwiping = true;
+            m_swipeStartPos = m_rectTransform.anchoredPosition;
         }
 
         public void OnSwiping(SwipeMovement swipeMov, Vector2 deltaPos)
         {
-            // Delta is the whole swipe from its start, capped at m_maxMagnitude.
-            var candidateMovePos = Vector2.ClampMagnitude(swipeMov.Delta, m_maxMagnitude);
+            // Delta is the whole swipe from its start, capped at m_maxMagnitude; what has already
+            // been applied since the start is taken off.
+            var candidateMovePos = Vector2.ClampMagnitude(swipeMov.Delta, m_maxMagnitude) - (m_rectTransform.anchoredPosition - m_swipeStartPos);
 
             if (m_swipeAxis == SwipeAxis.Both)
             {

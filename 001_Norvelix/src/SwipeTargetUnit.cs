@@ -30,7 +30,7 @@ namespace Norvelix
         public void ForceSolve()
         {
             var pos = m_rectTransform.anchoredPosition;
-            pos[m_axis] = m_winPos[m_axis];
+            pos[m_axis] = m_winPos[m_axis] + m_offset[m_axis];
             m_rectTransform.anchoredPosition = pos;
         }
 
