@@ -6,36 +6,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class Issue12Tests
 {
-    static T Gen<T>(GameObject root, string id) where T : MonoBehaviour, IPuzzleGenerator
-    {
-        GameObject go = Scenes.Obj(id, root.transform);
-        go.AddComponent<PuzzleChecker>();
-        T gen = go.AddComponent<T>();
-        gen.SetPuzzleGeneratorData(new PuzzleGeneratorData { m_id = id });
-        return gen;
-    }
-
-    // A unit of size 100 at (x, y); with an empty ITransitionable when asked.
-    static T Unit<T>(Component parent, string name, float x = 0, float y = 0, bool tr = false) where T : Component
-    {
-        GameObject go = Scenes.Obj(name, parent.transform);
-        ((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(100, 100);
-        if (tr) Scenes.Fades(go, null, 0.1f);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
-    static GameObject Live(string name) { return GameObject.Find(name); }
-    static T Live<T>(string name) { return Live(name).GetComponent<T>(); }
-    static Vector2 Pos(string name) { return ((RectTransform)Live(name).transform).anchoredPosition; }
-
-    static void Tap(params string[] names)
-    {
-        foreach (string n in names) { PointerInput.Tap(Live(n)); EngineLoop.RunFrame(); }
-    }
 
     static void Drag(string name, float dx, float dy)
     {

@@ -6,39 +6,14 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class Issue13Tests
 {
-    static T Gen<T>(GameObject root, string id) where T : MonoBehaviour, IPuzzleGenerator
-    {
-        GameObject go = Scenes.Obj(id, root.transform);
-        go.AddComponent<PuzzleChecker>();
-        T gen = go.AddComponent<T>();
-        gen.SetPuzzleGeneratorData(new PuzzleGeneratorData { m_id = id });
-        return gen;
-    }
-
-    static T Unit<T>(Component parent, string name, float x = 0, float y = 0) where T : Component
-    {
-        T unit = Scenes.New<T>(parent.transform, name);
-        ((RectTransform)unit.transform).anchoredPosition = new Vector2(x, y);
-        ((RectTransform)unit.transform).sizeDelta = new Vector2(100, 100);
-        return unit;
-    }
-
-    static GameObject Live(string name) { return GameObject.Find(name); }
-
-    static void Tap(params string[] names)
-    {
-        foreach (string n in names) { PointerInput.Tap(Live(n)); EngineLoop.RunFrame(); }
-    }
-
     static bool Solved(PuzzleEntity entity, string genId)
     {
         return entity.GetPuzzleEntityData().m_puzzleDatas.Find(d => d.m_id == genId).m_hasSolved;
     }
-
-    static float Alpha(string name) { return Live(name).GetComponent<CanvasGroup>().alpha; }
 
     [Fact]
     public void SequenceIsPlayedThenTappedBatchByBatchAndAWrongTapRestartsTheBatch()
@@ -350,8 +325,6 @@ public class Issue13Tests
     {
         public void OnDrag(PointerEventData eventData) { EngineLoop.RunFrame(); }
     }
-
-    static Vector2 Pos(string name) { return ((RectTransform)Live(name).transform).anchoredPosition; }
 
     [Fact]
     public void SwipeBlocksMoveUntilTheyWouldOverlapAndTheFreedTargetSlidesOutAndSolves()

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Norvelix;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using NorvelixHost;
@@ -48,5 +49,42 @@ public static class TestGame
         SceneManager.LoadScene("Gameplay");
         EngineLoop.RunSeconds(1.5f);
         return GameObject.Find(prefab.name).GetComponent<PuzzleEntity>();
+    }
+
+    /// <summary>
+    /// A generator object under a puzzle root, with its PuzzleChecker and generator data id.
+    /// </summary>
+    public static T Gen<T>(GameObject root, string id) where T : MonoBehaviour, IPuzzleGenerator
+    {
+        GameObject go = Scenes.Obj(id, root.transform);
+        go.AddComponent<PuzzleChecker>();
+        T gen = go.AddComponent<T>();
+        gen.SetPuzzleGeneratorData(new PuzzleGeneratorData { m_id = id });
+        return gen;
+    }
+
+    /// <summary>
+    /// A unit of size 100 at (x, y) under the parent; with an empty ITransitionable when asked.
+    /// </summary>
+    public static T Unit<T>(Component parent, string name, float x = 0, float y = 0, bool tr = false) where T : Component
+    {
+        GameObject go = Scenes.Obj(name, parent.transform);
+        ((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(100, 100);
+        if (tr) Scenes.Fades(go, null, 0.1f);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    public static GameObject Live(string name) { return GameObject.Find(name); }
+    public static T Live<T>(string name) { return Live(name).GetComponent<T>(); }
+    public static Vector2 Pos(string name) { return ((RectTransform)Live(name).transform).anchoredPosition; }
+    public static float Alpha(string name) { return Live(name).GetComponent<CanvasGroup>().alpha; }
+
+    /// <summary>
+    /// Taps each named object in turn, one frame apart.
+    /// </summary>
+    public static void Tap(params string[] names)
+    {
+        foreach (string n in names) { PointerInput.Tap(Live(n)); EngineLoop.RunFrame(); }
     }
 }
