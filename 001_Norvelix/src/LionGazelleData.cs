@@ -21,13 +21,13 @@ namespace GarsaVio
 
         public void SetPos(Vector2 anchoredPos)
         {
-            RTransform.anchoredPosition = anchoredPos;
+            RTransform.SetPos(anchoredPos);
         }
 
         /// <summary>
         /// Each point is its own tween on RTransform (not a Sequence), started after the ones
-        /// before it, so DOTween.IsTweening(RTransform) holds for the whole move. onComplete runs
-        /// when the last point is reached.
+        /// before it, so TransitionUtil.IsPlaying(RTransform) holds for the whole move. onComplete
+        /// runs when the last point is reached.
         /// </summary>
         public void SetMove(InterpolationData data, TweenCallback onComplete)
         {

@@ -64,7 +64,7 @@ namespace Norvelix
         /// </summary>
         public static bool WillIntersect(this RectTransform rt, RectTransform other, Vector2 anchoredPos)
         {
-            Vector3 shift = Vector3.zero;
+            Vector3 shift;
             if (null != rt.parent)
             {
                 shift = rt.parent.TransformPoint(anchoredPos) - rt.parent.TransformPoint(rt.anchoredPosition);

@@ -24,7 +24,7 @@ namespace Norvelix
 
         public void Reset(IDataSerializer serializer)
         {
-            serializer.Save<SettingsData>(m_settingsData, GetPath());
+            Save(serializer);
         }
 
         public void Init(GamePersisters persisters, IDataSerializer serializer)

@@ -17,7 +17,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo, Incremental }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -186,13 +186,6 @@ namespace DG.Tweening
             foreach (Tween t in found) t.Kill(complete);
             return found.Count;
         }
-
-        public static int Complete(object target, bool withCallbacks = false)
-        {
-            List<Tween> found = s_tweens.FindAll(t => t.target == target && t.m_loops >= 0);
-            foreach (Tween t in found) t.DoComplete(withCallbacks);
-            return found.Count;
-        }
     }
 
     public static class TweenSettingsExtensions
@@ -236,19 +229,14 @@ namespace DG.Tweening
             return DOTween.To(target, () => target.localScale, x => target.localScale = x, endValue, duration, L);
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
-        // Fast turns each axis the short way; FastBeyond360 goes the full difference.
+        // Fast (the only mode) turns each axis the short way.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return DOTween.Add(new Tweener { target = target, m_duration = duration, m_setup = () =>
             {
                 Vector3 from = target.eulerAngles;
                 Vector3 d = endValue - from;
-                if (mode == RotateMode.Fast) d = new Vector3(Wrap(d.x), Wrap(d.y), Wrap(d.z));
+                d = new Vector3(Wrap(d.x), Wrap(d.y), Wrap(d.z));
                 return (v, k) => target.eulerAngles = from + d * (v + k);
             } });
         }
@@ -300,7 +288,13 @@ namespace DG.Tweening
 
         public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 
-        public static int DOComplete(this Component target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
+        // Infinite loops are left running, as in DOTween.
+        public static int DOComplete(this Component target, bool withCallbacks = false)
+        {
+            List<Tween> found = DOTween.s_tweens.FindAll(t => t.target == (object)target && t.m_loops >= 0);
+            foreach (Tween t in found) t.DoComplete(withCallbacks);
+            return found.Count;
+        }
     }
 
     static class Eases

@@ -4,19 +4,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    // The stand-in store never fails to initialize, so no reason is ever given.
+    public enum InitializationFailureReason { }
 
     public class ProductDefinition
     {
         public string id;
-        public string storeSpecificId;
-        public ProductType type;
     }
 
     public class ProductMetadata
@@ -24,8 +23,6 @@ namespace UnityEngine.Purchasing
         public string localizedTitle;
         public string localizedDescription;
         public string localizedPriceString;
-        public string isoCurrencyCode;
-        public decimal localizedPrice;
     }
 
     public class Product
@@ -33,13 +30,12 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition;
         public ProductMetadata metadata;
         public bool availableToPurchase = true;
-        public bool hasReceipt;
 
-        public Product(string id, ProductType type)
+        public Product(string id)
         {
-            definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            definition = new ProductDefinition { id = id };
             // Placeholder text made from the id: there is no real store catalog.
-            metadata = new ProductMetadata { localizedTitle = id, localizedDescription = id, localizedPriceString = "$0.99", isoCurrencyCode = "USD", localizedPrice = 0.99m };
+            metadata = new ProductMetadata { localizedTitle = id, localizedDescription = id, localizedPriceString = "$0.99" };
         }
     }
 
@@ -71,7 +67,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
@@ -82,21 +77,17 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    public interface IStoreExtension { }
-
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
+        T GetExtension<T>();
     }
 
-    public interface IPurchasingModule { }
-
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         public static StandardPurchasingModule Instance()
         {
@@ -108,14 +99,15 @@ namespace UnityEngine.Purchasing
     {
         internal List<Product> m_products = new List<Product>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
+        // The type changes nothing in the stand-in store.
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_products.Add(new Product(id, type));
+            m_products.Add(new Product(id));
             return this;
         }
     }
@@ -151,11 +143,10 @@ namespace UnityEngine.Purchasing
                 m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
-            product.hasReceipt = true;
             m_listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
-        public T GetExtension<T>() where T : IStoreExtension
+        public T GetExtension<T>()
         {
             return (T)(object)this;
         }

@@ -10,7 +10,6 @@ public class TextAsset : Object
 {
     public byte[] bytes { get; internal set; }
     public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
-    public override string ToString() => text;
 }
 
 public class AudioClip : Object
@@ -34,14 +33,10 @@ public class AudioClip : Object
     }
 }
 
-public class Texture : Object
+public class Texture2D : Object
 {
-    public int width { get; protected set; }
-    public int height { get; protected set; }
-}
-
-public class Texture2D : Texture
-{
+    public int width { get; }
+    public int height { get; }
     public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
     internal static Texture2D FromPng(string file)
@@ -91,7 +86,7 @@ public static class Resources
         string key = file + "|" + type.Name;
         if (s_cache.TryGetValue(key, out Object o)) return o;
         if (ext == ".wav" && type.IsAssignableFrom(typeof(AudioClip))) o = AudioClip.FromWav(file);
-        else if (ext == ".png" || ext == ".jpg")
+        else if (ext == ".png")
         {
             if (type.IsAssignableFrom(typeof(Sprite)) && type != typeof(Object))
             {
@@ -100,7 +95,7 @@ public static class Resources
             }
             else if (type.IsAssignableFrom(typeof(Texture2D))) o = Texture2D.FromPng(file);
         }
-        else if ((ext == ".json" || ext == ".txt" || ext == ".bytes") && type.IsAssignableFrom(typeof(TextAsset)))
+        else if (ext == ".json" && type.IsAssignableFrom(typeof(TextAsset)))
             o = new TextAsset { bytes = File.ReadAllBytes(file), name = Path.GetFileNameWithoutExtension(file) };
         if (o != null) s_cache[key] = o;
         return o;
@@ -110,11 +105,7 @@ public static class Resources
     public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
     public static Object Load(string path, Type systemTypeInstance)
     {
-        if (EngineLoop.s_prefabs.TryGetValue(Key(path), out GameObject go))
-        {
-            if (systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return go;
-            if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
-        }
+        if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && EngineLoop.s_prefabs.TryGetValue(Key(path), out GameObject go)) return go;
         if (Files().TryGetValue(Key(path), out List<string> files))
             foreach (string f in files)
             {
@@ -124,27 +115,19 @@ public static class Resources
         return null;
     }
 
-    public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-    public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-    public static Object[] LoadAll(string path, Type systemTypeInstance)
+    // Files only: the game loads no prefabs this way.
+    public static T[] LoadAll<T>(string path) where T : Object
     {
         string k = Key(path), prefix = k.Length == 0 ? "" : k + "/";
-        List<Object> r = new List<Object>();
-        foreach (KeyValuePair<string, GameObject> p in EngineLoop.s_prefabs)
-            if (Key(p.Key) == k || Key(p.Key).StartsWith(prefix))
-            {
-                Object o = systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? p.Value
-                    : typeof(Component).IsAssignableFrom(systemTypeInstance) ? p.Value.GetComponent(systemTypeInstance) : null;
-                if (o != null) r.Add(o);
-            }
+        List<T> r = new List<T>();
         List<string> keys = new List<string>(Files().Keys);
         keys.Sort(StringComparer.Ordinal);
         foreach (string fk in keys)
             if (fk == k || fk.StartsWith(prefix))
                 foreach (string f in s_files[fk])
                 {
-                    Object o = Asset(f, systemTypeInstance);
-                    if (o != null) r.Add(o);
+                    Object o = Asset(f, typeof(T));
+                    if (o != null) r.Add((T)o);
                 }
         return r.ToArray();
     }

@@ -12,12 +12,9 @@ static class Cloner
     internal static bool s_building;
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    public static Object Clone(Object original, Transform parent)
+    public static GameObject Clone(GameObject src)
     {
-        GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-        if (src == null) { Object a = original.ShallowCopy(); a.name = original.name; return a; }
         Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-        bool building = s_building;
         s_building = true;
         GameObject copy;
         try
@@ -26,11 +23,10 @@ static class Cloner
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component c) CopyFields(c, p.Value, c.GetType(), map);
             copy.name = src.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
         }
-        finally { s_building = building; }
-        if (!building && copy.activeInHierarchy) Lifecycle.SetTreeActive(copy.transform, true);
-        return map[original];
+        finally { s_building = false; }
+        if (copy.activeInHierarchy) Lifecycle.SetTreeActive(copy.transform, true);
+        return copy;
     }
 
     static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)

@@ -14,10 +14,8 @@ public class Component : Object
     public Transform transform => m_gameObject.transform;
     public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
 
-    public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
     public T GetComponent<T>() => m_gameObject.GetComponent<T>();
     public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 }

@@ -11,7 +11,7 @@ public static class EngineLoop
     internal static readonly List<GameObject> s_objects = new List<GameObject>();
     internal static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
     internal static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
-    static readonly List<(Object obj, float time)> s_pending = new List<(Object, float)>();
+    static readonly List<GameObject> s_pending = new List<GameObject>();
     static readonly List<(string name, Action build)> s_scenes = new List<(string, Action)>();
     static int s_loadScene = -1;
     internal static Scene s_active = new Scene("", -1);
@@ -39,11 +39,11 @@ public static class EngineLoop
             foreach (Behaviour b in s_behaviours.ToArray())
                 if (b.m_started && b.isActiveAndEnabled) Lifecycle.Call(b, m);
         EndOfFrame?.Invoke();
-        foreach (var p in s_pending.ToArray())
-            if (p.time <= Time.time + 1e-5f) { s_pending.Remove(p); DestroyNow(p.obj); }
+        GameObject[] due = s_pending.ToArray();
+        s_pending.Clear();
+        foreach (GameObject go in due) DestroyNow(go);
         if (s_loadScene >= 0) LoadNow();
         Time.time += Time.deltaTime;
-        Time.frameCount++;
     }
 
     public static void Reset()
@@ -53,7 +53,7 @@ public static class EngineLoop
         Resources.s_cache.Clear();
         s_loadScene = -1;
         s_active = new Scene("", -1);
-        Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
+        Time.time = 0;
         EndOfFrame = null;
         SceneManager.ClearHandlers();
     }
@@ -75,27 +75,14 @@ public static class EngineLoop
         SceneManager.RaiseLoaded(s_active);
     }
 
-    internal static void QueueDestroy(Object obj, float t) { if (obj) s_pending.Add((obj, Time.time + t)); }
-    internal static void DestroyNow(Object obj)
+    internal static void QueueDestroy(GameObject go) { if (go) s_pending.Add(go); }
+    static void DestroyNow(GameObject go)
     {
-        if (!obj) return;
-        if (obj is GameObject go)
-        {
-            if (go.activeInHierarchy) Lifecycle.SetTreeActive(go.transform, false);
-            go.transform.m_parent?.m_children.Remove(go.transform);
-            go.transform.m_parent = null;
-            Kill(go);
-        }
-        else if (obj is Transform t) DestroyNow(t.gameObject);
-        else if (obj is Component c)
-        {
-            Lifecycle.Switch(c, false);
-            if (c.m_awoken) Lifecycle.Call(c, "OnDestroy");
-            c.gameObject.m_components.Remove(c);
-            if (c is Behaviour b2) s_behaviours.Remove(b2);
-            c.m_destroyed = true;
-        }
-        else obj.m_destroyed = true;
+        if (!go) return;
+        if (go.activeInHierarchy) Lifecycle.SetTreeActive(go.transform, false);
+        go.transform.m_parent?.m_children.Remove(go.transform);
+        go.transform.m_parent = null;
+        Kill(go);
     }
     static void Kill(GameObject go)
     {
@@ -113,25 +100,19 @@ public static class EngineLoop
 
 public static class Time
 {
-    public static float deltaTime => 1f / 60f * timeScale;
-    public static float unscaledDeltaTime => 1f / 60f;
-    public static float timeScale { get; set; } = 1;
+    public static float deltaTime => 1f / 60f;
     public static float time { get; internal set; }
-    public static int frameCount { get; internal set; }
 }
 
 public static class Debug
 {
     public static void Log(object message) => Console.WriteLine(message);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.WriteLine("Error: " + message);
     public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
-    public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-    public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
 }
 
-public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
 public static class Application
 {
@@ -147,8 +128,5 @@ public static class Application
     }
     public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
     public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-    public static bool isEditor => false;
-    public static string version => "1.0";
     public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-    public static void Quit() => Console.WriteLine("Application.Quit");
 }

@@ -6,78 +6,44 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-    }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position, delta, pressPosition;
         public bool dragging, eligibleForClick;
-        public int clickCount;
-        public InputButton button;
-        public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
+        public GameObject pointerPress, pointerDrag;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public enum EventTriggerType
-    {
-        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
-        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
-        Submit = 15, Cancel = 16
-    }
+    // The game only registers click entries.
+    public enum EventTriggerType { PointerClick }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler
+    // Like Unity's, it also takes pointer-down and drag, so a press or drag on its object is not routed to a parent.
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerClickHandler, IDragHandler
     {
-        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable]
         public class Entry
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;
-            public TriggerEvent callback = new TriggerEvent();
+            public UnityEvent<BaseEventData> callback = new UnityEvent<BaseEventData>();
         }
 
         public List<Entry> triggers = new List<Entry>();
 
-        void Run(EventTriggerType id, BaseEventData eventData)
+        public void OnPointerDown(PointerEventData eventData) { }
+        public void OnDrag(PointerEventData eventData) { }
+        public void OnPointerClick(PointerEventData eventData)
         {
             foreach (Entry e in triggers.ToArray())
-                if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
+                if (e.eventID == EventTriggerType.PointerClick && e.callback != null) e.callback.Invoke(eventData);
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { Run(EventTriggerType.PointerEnter, eventData); }
-        public virtual void OnPointerExit(PointerEventData eventData) { Run(EventTriggerType.PointerExit, eventData); }
-        public virtual void OnPointerDown(PointerEventData eventData) { Run(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { Run(EventTriggerType.PointerUp, eventData); }
-        public virtual void OnPointerClick(PointerEventData eventData) { Run(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { Run(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Run(EventTriggerType.Drag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { Run(EventTriggerType.EndDrag, eventData); }
-        public virtual void OnDrop(PointerEventData eventData) { Run(EventTriggerType.Drop, eventData); }
     }
 
     // Harness, not Unity API. The pointer is pressed on go (a CanvasGroup with blocksRaycasts off on it or a parent
@@ -96,7 +62,7 @@ namespace UnityEngine.EventSystems
         }
 
         // Down at from; then `steps` equal moves to `to`: the first move sends begin-drag, each sends drag (position, delta);
-        // then up, click (dragging still true) when the pressed object also took the drag, else drop; end-drag; exit.
+        // then up, click (dragging still true) when the pressed object also took the drag, and end-drag.
         public static bool Drag(GameObject go, Vector2 from, Vector2 to, int steps = 5)
         {
             PointerEventData e = Press(go, from);
@@ -127,12 +93,7 @@ namespace UnityEngine.EventSystems
         static PointerEventData Press(GameObject go, Vector2 pos)
         {
             if (!go.activeInHierarchy || !CanvasGroup.Allows(go, true)) return null;
-            PointerEventData e = new PointerEventData(EventSystem.current)
-            {
-                position = pos, pressPosition = pos, eligibleForClick = true, clickCount = 1, pointerEnter = go, rawPointerPress = go
-            };
-            for (Transform t = go.transform; t != null; t = t.parent)
-                Execute<IPointerEnterHandler>(t.gameObject, h => h.OnPointerEnter(e));
+            PointerEventData e = new PointerEventData { position = pos, pressPosition = pos, eligibleForClick = true };
             e.pointerPress = ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(e)) ?? GetEventHandler<IPointerClickHandler>(go);
             e.pointerDrag = GetEventHandler<IDragHandler>(go);
             return e;
@@ -143,16 +104,7 @@ namespace UnityEngine.EventSystems
             Execute<IPointerUpHandler>(e.pointerPress, h => h.OnPointerUp(e));
             if (e.eligibleForClick && e.pointerPress != null && e.pointerPress == GetEventHandler<IPointerClickHandler>(go))
                 Execute<IPointerClickHandler>(e.pointerPress, h => h.OnPointerClick(e));
-            else if (e.pointerDrag != null && e.dragging)
-                ExecuteHierarchy<IDropHandler>(go, h => h.OnDrop(e));
-            e.eligibleForClick = false;
-            e.pointerPress = e.rawPointerPress = null;
             if (e.pointerDrag != null && e.dragging) Execute<IEndDragHandler>(e.pointerDrag, h => h.OnEndDrag(e));
-            e.dragging = false;
-            e.pointerDrag = null;
-            for (Transform t = go.transform; t != null; t = t.parent)
-                Execute<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
-            e.pointerEnter = null;
         }
 
         static List<T> Handlers<T>(GameObject go)
@@ -164,15 +116,13 @@ namespace UnityEngine.EventSystems
             return r;
         }
 
-        static bool Execute<T>(GameObject go, Action<T> call)
+        static void Execute<T>(GameObject go, Action<T> call)
         {
-            List<T> hs = Handlers<T>(go);
-            foreach (T h in hs)
+            foreach (T h in Handlers<T>(go))
             {
                 try { call(h); }
                 catch (Exception ex) { EngineLoop.Errors.Add(ex); Debug.LogException(ex); }
             }
-            return hs.Count > 0;
         }
 
         static GameObject GetEventHandler<T>(GameObject go)

@@ -10,28 +10,18 @@ namespace UnityEngine.Events
 
     // Listeners are kept like Unity's persistent (inspector) ones: Instantiate copies them, pointed at the copy.
     [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        List<Delegate> m_calls;
-        internal List<Delegate> Calls { get { return m_calls ?? (m_calls = new List<Delegate>()); } }
-        protected void Add(Delegate d) { Calls.Add(d); }
-        protected void Remove(Delegate d) { Calls.Remove(d); }
-        public void RemoveAllListeners() { Calls.Clear(); }
+        List<UnityAction> m_calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) { m_calls.Add(call); }
+        public void Invoke() { foreach (UnityAction a in m_calls.ToArray()) a(); }
     }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent<T0>
     {
-        public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (UnityAction a in Calls.ToArray()) a(); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls.ToArray()) a(arg0); }
+        List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_calls.ToArray()) a(arg0); }
     }
 }

@@ -9,7 +9,6 @@ public sealed class GameObject : Object
     internal readonly List<Component> m_components = new List<Component>();
     internal bool m_active = true, m_keep, m_asset;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, new Type[0]) { }
     public GameObject(string name, params Type[] components)
     {
@@ -23,7 +22,6 @@ public sealed class GameObject : Object
     }
 
     public Transform transform => (Transform)m_components[0];
-    public GameObject gameObject => this;
     public bool activeSelf => m_active;
     public bool activeInHierarchy
     {
@@ -60,8 +58,7 @@ public sealed class GameObject : Object
             return n;
         }
         foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                if (t != null && GetComponent(t) == null) AddComponent(t);
+            if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
         if (type.Namespace == "UnityEngine.UI" && !(transform is RectTransform)) AddComponent(typeof(RectTransform));
         Component c = (Component)Activator.CreateInstance(type, true);
         Attach(c);
@@ -73,11 +70,6 @@ public sealed class GameObject : Object
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public T[] GetComponents<T>() => Cast<T>(m_components.FindAll(c => c is T));
 
-    public T GetComponentInChildren<T>(bool includeInactive = false)
-    {
-        T[] a = GetComponentsInChildren<T>(includeInactive);
-        return a.Length > 0 ? a[0] : default(T);
-    }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         List<Component> r = new List<Component>();

@@ -40,10 +40,5 @@ public static class JsonUtility
     {
         return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
     }
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-    public static object FromJson(string json, Type type)
-    {
-        return string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, s_settings);
-    }
-    public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_settings);
+    public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default(T) : JsonConvert.DeserializeObject<T>(json, s_settings);
 }

@@ -10,21 +10,14 @@ public struct Vector2
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
     public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-    public static Vector2 right => new Vector2(1, 0);
     public float magnitude => (float)Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
     public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
     public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-    public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) { Vector2 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
     public static Vector2 ClampMagnitude(Vector2 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
-    public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => a * d;
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
@@ -42,7 +35,6 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0) { }
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 up => new Vector3(0, 1, 0);
@@ -50,37 +42,16 @@ public struct Vector3
     public static Vector3 forward => new Vector3(0, 0, 1);
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
-}
-
-[Serializable]
-public struct Vector2Int
-{
-    public int x, y;
-    public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-    public static Vector2Int zero => new Vector2Int(0, 0);
-    public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-    public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-    public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-    public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-    public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-    public override bool Equals(object o) => o is Vector2Int v && this == v;
-    public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() => $"({x}, {y})";
 }
 
 [Serializable]
@@ -98,12 +69,8 @@ public struct Quaternion
     // Unity's order: z, then x, then y.
     public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
     public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-    public Vector3 eulerAngles
-    {
-        get => new Vector3(Deg(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))), Deg(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))),
-            Deg(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
-        set => this = Euler(value);
-    }
+    public Vector3 eulerAngles => new Vector3(Deg(Math.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1))),
+        Deg(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y))), Deg(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
     static float Deg(double r) { float d = (float)(r * Mathf.Rad2Deg) % 360f; if (d < 0) d += 360f; return Math.Abs(d - 360f) < 1e-4f ? 0 : d; }
     public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -113,7 +80,6 @@ public struct Quaternion
         Vector3 u = new Vector3(q.x, q.y, q.z), t = 2 * Vector3.Cross(u, v);
         return v + q.w * t + Vector3.Cross(u, t);
     }
-    public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
 }
 
 [Serializable]
@@ -122,20 +88,10 @@ public struct Color
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color clear => new Color(0, 0, 0, 0);
-    public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-    public static Color grey => gray;
-    public static Color red => new Color(1, 0, 0);
-    public static Color green => new Color(0, 1, 0);
-    public static Color blue => new Color(0, 0, 1);
-    public static Color Lerp(Color x, Color y, float t) => x + (y - x) * Mathf.Clamp01(t);
     public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
     public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-    public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
     public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-    public static bool operator ==(Color x, Color y) => x.Equals(y);
-    public static bool operator !=(Color x, Color y) => !x.Equals(y);
     public override bool Equals(object o) => o is Color c && r == c.r && g == c.g && b == c.b && a == c.a;
     public override int GetHashCode() => HashCode.Combine(r, g, b, a);
     public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
@@ -147,53 +103,33 @@ public struct Rect
     public float x, y, width, height;
     public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     public Vector2 size => new Vector2(width, height);
-    public Vector2 center => new Vector2(x + width / 2, y + height / 2);
     public float xMin => x;
     public float yMin => y;
     public float xMax => x + width;
     public float yMax => y + height;
-    public bool Contains(Vector2 p) => p.x >= x && p.x < xMax && p.y >= y && p.y < yMax;
-    public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 }
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon;
+    public const float Deg2Rad = (float)Math.PI / 180f, Rad2Deg = 180f / (float)Math.PI;
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int v) => Math.Abs(v);
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
     public static float Clamp01(float v) => Clamp(v, 0, 1);
-    public static float Min(float a, float b) => Math.Min(a, b);
-    public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Max(float a, float b) => Math.Max(a, b);
-    public static int Max(int a, int b) => Math.Max(a, b);
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static float Ceil(float f) => (float)Math.Ceiling(f);
     public static float Round(float f) => (float)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static float Sign(float f) => f >= 0 ? 1 : -1;
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Pow(float f, float p) => (float)Math.Pow(f, p);
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
-    public static float MoveTowards(float c, float t, float d) => Math.Abs(t - c) <= d ? t : c + Math.Sign(t - c) * d;
-    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-    public static float PingPong(float t, float length) => length - Math.Abs(Repeat(t, length * 2) - length);
+    static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
     public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360); return d > 180 ? d - 360 : d; }
     public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 }
 
 public static class Random
 {
-    static System.Random s_rng = new System.Random();
-    public static void InitState(int seed) => s_rng = new System.Random(seed);
-    public static float value => (float)s_rng.NextDouble();
+    static readonly System.Random s_rng = new System.Random();
     public static int Range(int min, int max) => max <= min ? min : s_rng.Next(min, max);
-    public static float Range(float min, float max) => min + (float)s_rng.NextDouble() * (max - min);
 }

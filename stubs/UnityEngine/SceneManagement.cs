@@ -3,14 +3,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public enum LoadSceneMode { Single, Additive }
+public enum LoadSceneMode { Single }
 
 public struct Scene
 {
     internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
     public string name { get; }
     public int buildIndex { get; }
-    public bool IsValid() => buildIndex >= 0;
 }
 
 public static class SceneManager

@@ -39,16 +39,8 @@ public class Transform : Component, IEnumerable
     public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
     public int childCount => m_children.Count;
     public Transform GetChild(int index) => m_children[index];
-    public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-    public void SetSiblingIndex(int index)
-    {
-        if (m_parent == null) return;
-        List<Transform> l = m_parent.m_children;
-        l.Remove(this);
-        l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-    }
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+    public void SetAsFirstSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Insert(0, this); } }
+    public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
     public Transform Find(string n)
     {
         Transform t = this;
@@ -77,9 +69,6 @@ public class Transform : Component, IEnumerable
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
-    public Vector3 up => rotation * Vector3.up;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 forward => rotation * Vector3.forward;
 
     public Vector3 TransformPoint(Vector3 p)
     {
@@ -93,8 +82,6 @@ public class Transform : Component, IEnumerable
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-    public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-    public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     public void RotateAround(Vector3 point, Vector3 axis, float angle)
     {
         Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -108,13 +95,11 @@ public class RectTransform : Transform
     internal override void CopyFrom(Transform o)
     {
         base.CopyFrom(o);
-        if (o is RectTransform r) { sizeDelta = r.sizeDelta; pivot = r.pivot; anchorMin = r.anchorMin; anchorMax = r.anchorMax; }
+        if (o is RectTransform r) sizeDelta = r.sizeDelta;
     }
 
     public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
     public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-    public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-    public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+    // The pivot is always the centre.
+    public Rect rect => new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 }

@@ -24,17 +24,14 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
@@ -44,43 +41,40 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    // Takes pointer-down, so a press on it or below it is not routed to a parent.
+    public class Selectable : MonoBehaviour, IPointerDownHandler
     {
-        public bool interactable = true;
-        public bool IsInteractable() { return interactable && CanvasGroup.Allows(gameObject, false); }
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public void OnPointerDown(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
 
+        // Checked again here: an earlier handler of the same click may have turned the button off.
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
+            if (isActiveAndEnabled && CanvasGroup.Allows(gameObject, false)) onClick.Invoke();
         }
     }
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f, maxValue = 1f;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
         [SerializeField] float m_Value;
 
+        // Range 0..1, Unity's default.
         public float value
         {
             get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
@@ -88,7 +82,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class LayoutGroup : UIBehaviour { }
+    public abstract class LayoutGroup : MonoBehaviour { }
     public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
 }
