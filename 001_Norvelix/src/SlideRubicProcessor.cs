@@ -88,7 +88,7 @@ namespace Norvelix
             // Walks the line from the end the swipe moves away from. For example, with 3 cells,
             // direction 1 visits 0, 1, 2 and direction -1 visits 2, 1, 0.
             int startIdx = m_direction == 1 ? 0 : m_grid[1 - m_axis] - 1; 
-            int lastIdx = startIdx == 0 ? m_grid[1 - m_axis] : -1;
+            int lastIdx = m_direction == 1 ? m_grid[1 - m_axis] : -1;
             while (startIdx != lastIdx)
             {
                 m_onSlidingUnits.Add(axisUnits.Find(x => 

@@ -279,6 +279,10 @@ public class Issue13Tests
         Assert.False(Solved(entity, "RubGen"));
         Live("RubGen").GetComponent<SlideRubicProcessor>().Reset();
         Assert.Equal(new[] { 0f, 100f, 200f }, Xs("DEF"));
+        Vector2 e = Live("E").transform.position;
+        PointerInput.Drag(Live("E"), e, e + new Vector2(0, 100));
+        EngineLoop.RunSeconds(0.3f);
+        Assert.Equal(new[] { 0f, 100f, 200f }, Xs("DEF"));
         Swipe("E", 100);
         Assert.Equal(new[] { 100f, 200f, 0f }, Xs("DEF"));
         Assert.True(Solved(entity, "OneGen") && Solved(entity, "NumGen") && Solved(entity, "RubGen"));
