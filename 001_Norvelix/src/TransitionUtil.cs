@@ -190,8 +190,8 @@ namespace Norvelix
         public void Stop(RectTransform rT)
         {
             rT.DOKill(false);
-            // Kill(true) completes the sequence, so OnComplete clears m_isMoving; throws if
-            // SetMove never ran.
+            // Kill(true) completes the sequence, so OnComplete clears m_isMoving; if SetMove never
+            // ran there is no sequence and the tween library only logs a warning.
             m_sequence.Kill(true);
         }
 
