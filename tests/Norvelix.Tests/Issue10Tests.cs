@@ -57,13 +57,10 @@ public class Issue10Tests
     {
         TestGame.Fresh();
         GameObject gate = Scenes.Puzzle("Gate");
-        GameObject door = Scenes.Obj("GateDoor", gate.transform);
-        door.AddComponent<PuzzleChecker>();
-        var nav = door.AddComponent<NextSceneNavigator>();
-        nav.m_puzzleGeneratorData = new PuzzleGeneratorData { m_id = "gate_nav" };
+        var nav = TestGame.Gen<NextSceneNavigator>(gate, "GateDoor");
         nav.m_sceneId = "Scene2";
         nav.m_needPurchaseToNext = true;
-        Scenes.Click(door, nav.SetNextScene);
+        Scenes.Click(nav.gameObject, nav.SetNextScene);
         TestGame.Play(gate);
         Events events = Listen();
         Tap("HintButton");

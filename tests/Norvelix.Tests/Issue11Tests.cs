@@ -35,13 +35,6 @@ public class Issue11Tests
         return TestGame.Play(prefab);
     }
 
-    static T Gen<T>(GameObject prefab, string id) where T : MonoBehaviour, IPuzzleGenerator
-    {
-        T gen = Scenes.Obj(id, prefab.transform).AddComponent<T>();
-        gen.SetPuzzleGeneratorData(new PuzzleGeneratorData { m_id = id });
-        return gen;
-    }
-
     static InventoryItem Slot(string id) => Array.Find(GameObject.Find("BagPanel").GetComponentsInChildren<InventoryItem>(), s => s.GetContent() != null && s.GetInventoryId() == id);
     static void Select(string id) => PointerInput.Tap(Slot(id).gameObject);
     static void Tap(string name) { PointerInput.Tap(GameObject.Find(name)); EngineLoop.RunSeconds(1f); }
@@ -49,7 +42,7 @@ public class Issue11Tests
 
     static PuzzlePickInventory Picker(GameObject prefab, string genId, string item)
     {
-        var pick = Gen<PuzzlePickInventory>(prefab, genId);
+        var pick = TestGame.Gen<PuzzlePickInventory>(prefab, genId);
         pick.m_inventoryData = Item(item);
         Scenes.Click(pick.gameObject, pick.OnPick);
         return pick;
@@ -59,7 +52,7 @@ public class Issue11Tests
     static GameObject Door()
     {
         GameObject room = Scenes.Puzzle("DoorRoom");
-        var need = Gen<PuzzleNeedInventory>(room, "door");
+        var need = TestGame.Gen<PuzzleNeedInventory>(room, "door");
         need.m_inventoryIds.Add("key");
         need.m_exceptionalInventories.Add(new ExceptionalNeedInventory { m_inventoryId = "lamp", m_incorrectNotifId = "notif_lamp_door" });
         need.m_unsolvedTextId = "door_locked";
@@ -251,7 +244,7 @@ public class Issue11Tests
     {
         TestGame.Fresh();
         GameObject scales = Scenes.Puzzle("Scales");
-        var match = Gen<PuzzleMatchInventories>(scales, "scales");
+        var match = TestGame.Gen<PuzzleMatchInventories>(scales, "scales");
         foreach (string id in new[] { "key", "lamp" })
         {
             GameObject go = Scenes.Obj("Pan_" + id, match.transform);
@@ -287,7 +280,7 @@ public class Issue11Tests
     {
         TestGame.Fresh();
         GameObject study = Scenes.Puzzle("Study");
-        var page = Gen<DiaryCollector>(study, "page");
+        var page = TestGame.Gen<DiaryCollector>(study, "page");
         page.m_diaryId = "page1";
         page.m_textId = "diary_page1";
         GameObject view = Scenes.Obj("PageView", page.transform);
@@ -296,7 +289,7 @@ public class Issue11Tests
         page.GetComponent<PuzzleChecker>().m_onSolvedObjects.Add(view);
         Scenes.Click(page.gameObject, page.OnCollectDiary);
         Scenes.Click(view, page.OnHide);
-        var note = Gen<NoteCollector>(study, "note");
+        var note = TestGame.Gen<NoteCollector>(study, "note");
         note.m_diaryId = "note1";
         note.m_solvedPuzzleGenId = "page";
         Play(study, new string[0]);

@@ -107,9 +107,7 @@ public class Issue6Tests
     {
         GameObject root = Scenes.Obj(name, null);
         root.AddComponent<PuzzleEntity>().m_puzzleEntityData = new PuzzleEntityData { m_id = name, m_prefabName = name };
-        GameObject gen = Scenes.Obj(genId, root.transform);
-        gen.AddComponent<PuzzleChecker>();
-        gen.AddComponent<NextSceneNavigator>().m_puzzleGeneratorData = new PuzzleGeneratorData { m_id = genId };
+        TestGame.Gen<NextSceneNavigator>(root, genId);
         return root;
     }
 }

@@ -104,23 +104,17 @@ public class Issue7Tests
     {
         TestGame.Fresh();
         Scenes.Register();
-        GameObject glow = Scenes.Obj("Glow", Prefab("Scene1Puzzle").transform);
-        glow.AddComponent<PuzzleChecker>();
-        var onSolved = glow.AddComponent<OnSolvedTransitionable>();
-        onSolved.m_puzzleGenData = new PuzzleGeneratorData { m_id = "glow" };
+        var onSolved = TestGame.Gen<OnSolvedTransitionable>(Prefab("Scene1Puzzle"), "Glow");
+        GameObject glow = onSolved.gameObject;
         onSolved.m_solvedPuzGenIds.Add("Scene1Puzzle_gen");
         onSolved.m_transitionableObjects.Add(glow);
         Scenes.Fades(glow, null, 0.1f, (GameConstants.ON_SOLVED_TRANSITION_ID, 0.5f));
         var sfx = glow.AddComponent<SfxComponent>();
         sfx.m_sfxData.Add(new SfxData("page_turn") { LoopCount = -1 });
-        var sound = Scenes.New<OnSolvedSfxTrigger>(glow.transform, "Hum");
-        sound.gameObject.AddComponent<PuzzleChecker>();
-        sound.m_puzzleGenData = new PuzzleGeneratorData { m_id = "hum" };
+        var sound = TestGame.Gen<OnSolvedSfxTrigger>(glow, "Hum");
         sound.m_puzzleGeneratorId = "Scene1Puzzle_gen";
         sound.m_sfxs.Add(sfx);
-        var mist = Scenes.New<OnSolvedParticleTrigger>(Prefab("Scene1Door").transform, "Mist");
-        mist.gameObject.AddComponent<PuzzleChecker>();
-        mist.m_puzzleGenData = new PuzzleGeneratorData { m_id = "mist" };
+        var mist = TestGame.Gen<OnSolvedParticleTrigger>(Prefab("Scene1Door"), "Mist");
         mist.m_otherPuzzleId = "Scene1Puzzle";
         mist.m_otherPuzzleGeneratorId = "Scene1Puzzle_gen";
         mist.m_particleId = "FxMistTop1";

@@ -187,12 +187,9 @@ public class Issue9Tests
     {
         TestGame.Fresh();
         GameObject room = Scenes.Puzzle("Room");
-        GameObject key = Scenes.Obj("Key", room.transform);
-        key.AddComponent<PuzzleChecker>();
-        var pick = key.AddComponent<PuzzlePickInventory>();
-        pick.m_puzzleGeneratorData = new PuzzleGeneratorData { m_id = "Room_key" };
+        var pick = TestGame.Gen<PuzzlePickInventory>(room, "Key");
         pick.m_inventoryData = new InventoryUnitData("key") { m_textId = "item_key" };
-        Scenes.Click(key, pick.OnPick);
+        Scenes.Click(pick.gameObject, pick.OnPick);
         TestGame.Play(room);
         Tap("Key");
         var text = GameObject.Find("StoryTextView").GetComponent<Text>();
