@@ -62,7 +62,8 @@ namespace UnityEngine.EventSystems
         }
 
         // Down at from; then `steps` equal moves to `to`: the first move sends begin-drag, each sends drag (position, delta);
-        // then up, click (dragging still true) when the pressed object also took the drag, and end-drag.
+        // then up, click (dragging still true) when the pressed object also took the drag, and end-drag. A frame runs
+        // after each drag, as Unity's input module sends at most one drag event a frame.
         public static bool Drag(GameObject go, Vector2 from, Vector2 to, int steps = 5)
         {
             PointerEventData e = Press(go, from);
@@ -85,6 +86,7 @@ namespace UnityEngine.EventSystems
                     }
                 }
                 Execute<IDragHandler>(e.pointerDrag, h => h.OnDrag(e));
+                EngineLoop.RunFrame();
             }
             Release(go, e);
             return true;

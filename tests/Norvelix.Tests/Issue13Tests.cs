@@ -324,12 +324,6 @@ public class Issue13Tests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    // Lets a frame pass after each move of the finger, as a real drag spreads over frames.
-    class FramePerMove : MonoBehaviour, IDragHandler
-    {
-        public void OnDrag(PointerEventData eventData) { EngineLoop.RunFrame(); }
-    }
-
     [Fact]
     public void SwipeBlocksMoveUntilTheyWouldOverlapAndTheFreedTargetSlidesOutAndSolves()
     {
@@ -350,7 +344,6 @@ public class Issue13Tests
         PuzzleEntity entity = TestGame.Play(root);
 
         Assert.Equal(-50f, Pos("Key").x, 1);
-        Live("Bar").AddComponent<FramePerMove>();
         PointerInput.Drag(Live("Bar"), Vector2.zero, new Vector2(30, 100));
         Assert.Equal(new Vector2(-150, 100), Pos("Bar"));
         PointerInput.Drag(Live("Bar"), Vector2.zero, new Vector2(0, 100));
