@@ -24,7 +24,8 @@ namespace Norvelix
         }
 
         /// <summary>
-        /// Returns false when the unit was already in the selection; it is still toggled.
+        /// Returns false when the unit was already in the selection; it is still toggled, and added
+        /// again as the pair's second pick, so the caller's pair handling clears it unselected.
         /// </summary>
         public bool AddToggleable(IToggleableUnit toggleable, bool exclusive = false) 
         {
@@ -44,12 +45,9 @@ namespace Norvelix
             // back.
             OnSetToggle(m_toggledUnit.ToggleFlag());
 
-            if (m_toggleables.Contains(toggleable))
-            {
-                return false;
-            }
+            bool isNew = !m_toggleables.Contains(toggleable);
             m_toggleables.Add(toggleable);
-            return true;
+            return isNew;
         }
 
         public List<IToggleableUnit> GetToggleables()

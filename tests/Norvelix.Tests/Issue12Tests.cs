@@ -96,9 +96,10 @@ public class Issue12Tests
         }
         PuzzleEntity entity = TestGame.Play(root);
 
+        Tap("T0", "T0", "T1");
+        Assert.False(Live<SwapUnit>("T0").ToggleFlag());
+        Assert.Equal(new[] { 0f, 100f }, new[] { Pos("T0").x, Pos("T1").x });
         Tap("T0");
-        Assert.Equal(0f, Pos("T0").x);
-        Tap("T1");
         Assert.Equal(new[] { 100f, 0f }, new[] { Pos("T0").x, Pos("T1").x });
         Assert.False(Solved(entity));
         Tap("T0", "T2");
@@ -445,7 +446,7 @@ public class Issue12Tests
         Scenes.Click(Scenes.Obj("PegReset", root.transform), gen.m_pegBoard.Reset);
         PuzzleEntity entity = TestGame.Play(root);
 
-        Tap("Peg40", "Peg22", "Peg40", "Peg00", "Peg20");
+        Tap("Peg40", "Peg22", "Peg40", "Peg00", "Peg20", "Peg20", "Peg20", "Peg40");
         Assert.Equal(14, Pegs());
         Assert.True(Live<PegUnit>("Peg40").IsEmpty());
         Tap("Peg20", "Peg40");

@@ -101,6 +101,9 @@ public class Issue3Tests
         PointerInput.Tap(b.gameObject);
         Assert.False(a.ToggleFlag());
         Assert.True(b.ToggleFlag());
+        PointerInput.Tap(b.gameObject);
+        PointerInput.Tap(a.gameObject);
+        Assert.True(a.ToggleFlag() && b.ToggleFlag());
 
         var board = Go("board").AddComponent<PegBoard>();
         board.m_row = 2;
