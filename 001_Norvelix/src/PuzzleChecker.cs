@@ -72,10 +72,11 @@ namespace Norvelix
 
         /// <summary>
         /// With no solve condition yet nothing is solved, since conditions may still be added.
+        /// Every condition is asked on every check, since some tell listeners what they find.
         /// </summary>
         public bool UpdatePuzzleChecker()
         {
-            if (!m_hasSolved && m_solveConditions.Count > 0 && m_solveConditions.TrueForAll(x => x.HasSolved()))
+            if (!m_hasSolved && m_solveConditions.Count > 0 && m_solveConditions.FindAll(x => x.HasSolved()).Count == m_solveConditions.Count)
             {
                 m_hasSolved = true;
                 m_isPostProcessing = true;

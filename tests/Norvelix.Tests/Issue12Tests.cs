@@ -246,15 +246,18 @@ public class Issue12Tests
         TestGame.Fresh();
         GameObject root = Scenes.Puzzle("Slide");
         var gen = Gen<PuzzleDragMove>(root, "SlideGen");
-        var unit = Unit<DraggableObject>(gen, "Slider").gameObject.AddComponent<DragMoveUnit>();
-        unit.m_draggableObject = unit.GetComponent<DraggableObject>();
-        unit.m_draggableObject.m_dragAxis = DragAxis.Horizontal;
-        unit.m_rectTransform = (RectTransform)unit.transform;
-        unit.m_desiredPos = new Vector2(100, 0);
-        unit.m_offset = 5;
-        unit.m_leftLimit = new Vector2(-50, 0);
-        unit.m_rightLimit = new Vector2(120, 0);
-        gen.m_dragUnits.Add(unit);
+        foreach (var (name, y) in new[] { ("Gate", 200f), ("Slider", 0f) })
+        {
+            var unit = Unit<DraggableObject>(gen, name, 0, y).gameObject.AddComponent<DragMoveUnit>();
+            unit.m_draggableObject = unit.GetComponent<DraggableObject>();
+            unit.m_draggableObject.m_dragAxis = DragAxis.Horizontal;
+            unit.m_rectTransform = (RectTransform)unit.transform;
+            unit.m_desiredPos = new Vector2(100, y);
+            unit.m_offset = 5;
+            unit.m_leftLimit = new Vector2(-50, y);
+            unit.m_rightLimit = new Vector2(120, y);
+            gen.m_dragUnits.Add(unit);
+        }
         var listener = Unit<DragMoveListener>(gen, "Reveal");
         listener.m_onSolvedTransitionId = "Open";
         listener.m_shouldHideOnUnsolved = true;
@@ -262,7 +265,7 @@ public class Issue12Tests
         Scenes.Fades(prize, null, 0.1f, ("Open", 1f));
         prize.SetActive(false);
         listener.m_transitionableObjs.Add(prize);
-        unit.m_dragListenerObjs.Add(listener.gameObject);
+        gen.m_dragUnits[1].m_dragListenerObjs.Add(listener.gameObject);
         PuzzleEntity entity = TestGame.Play(root);
 
         Drag("Slider", 300, 60);
@@ -270,8 +273,10 @@ public class Issue12Tests
         Assert.False(Solved(entity));
         Assert.False(Live("Prize"));
         Drag("Slider", -18, 0);
-        Assert.True(Solved(entity));
+        Assert.False(Solved(entity));
         Assert.True(Live("Prize"));
+        Drag("Gate", 100, 0);
+        Assert.True(Solved(entity));
         Drag("Slider", -100, 0);
         Assert.Equal(102f, Pos("Slider").x);
     }
