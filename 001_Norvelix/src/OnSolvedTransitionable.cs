@@ -120,10 +120,9 @@ namespace Norvelix
                     {
                         m_audioManager.GetSfxManager().StopAllAudio();
                     }
-                    m_puzzleEntity.SetNextScene(m_otherSceneIdOnSolved);
-                    // The trigger is cleared once the scene is set, so it does not fire on every
-                    // later update.
-                    m_onOtherSceneTriggered = false;
+                    // The trigger is cleared once the scene change is accepted; while the
+                    // parents' transition plays it is refused and asked again on the next update.
+                    m_onOtherSceneTriggered = !m_puzzleEntity.SetNextScene(m_otherSceneIdOnSolved);
                 }
             }
         }

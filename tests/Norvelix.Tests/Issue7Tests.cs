@@ -137,6 +137,9 @@ public class Issue7Tests
     {
         TestGame.Fresh();
         Scenes.Register();
+        var sendBack = TestGame.Gen<OnSolvedTransitionable>(Prefab("Scene2Puzzle"), "SendBack");
+        sendBack.m_otherSceneId = sendBack.m_otherSceneIdOnSolved = "Scene1";
+        sendBack.m_otherScenePuzzleEntityId = "Scene1Puzzle";
         StartGameplay();
         SolveDial();
         PointerInput.Tap(GameObject.Find("ToDoor"));
@@ -147,8 +150,10 @@ public class Issue7Tests
         Assert.True(new JsonDataSerializer().Load<LASceneData>(LAScenePersister.GetEditableSceneDataPath("Scene1")).m_puzzleEntitiesData[0].m_hasSolved);
         Assert.Equal(2, GameObject.Find("PuzzleParent0").transform.childCount);
         Assert.True(GameObject.Find("PuzzleParent1").transform.Find("Scene2Puzzle"));
-        EngineLoop.RunSeconds(1.5f);
-        Assert.Equal(0, GameObject.Find("PuzzleParent0").transform.childCount);
+        EngineLoop.RunSeconds(3f);
+        Assert.Equal("Scene1", Persisters.GetData<LAPlayerData>().m_currentScene);
+        Assert.Equal(0, GameObject.Find("PuzzleParent1").transform.childCount);
+        Assert.True(GameObject.Find("PuzzleParent0").transform.Find("Scene1Door"));
         Assert.Equal(new List<string> { "Scene1", "Scene2" }, Persisters.GetData<MapData>().m_openedSceneIds);
         Assert.Empty(EngineLoop.Errors);
     }
