@@ -73,13 +73,14 @@ namespace Norvelix
 			m_toggleController.Clear();
 		}
 
-		void ClearAndReset(){
+		public void ClearAndReset(){
 			m_toggleController.Clear();
 			m_curValues = new List<int>(m_batch.m_values);
 		}
 
 		bool TryAddToggleable(MatchingUnit matchingUnit, bool isContain, int idx){
-			bool isCorrect = isContain;
+			// A tap is judged only when the round is full; until then it counts as a step.
+			bool isCorrect = true;
 			bool isAdded = m_toggleController.AddToggleable(matchingUnit, false);
 			if(isAdded){
 				if(isContain){

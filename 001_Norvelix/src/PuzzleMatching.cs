@@ -79,6 +79,10 @@ namespace Norvelix
 		public void RestartPuzzle(){
 			if(m_puzzleChecker.CanPlay()){
 				m_hasSolved = false;
+				// Each round starts afresh, even when the stage stays 0.
+				for(int i = 0; i < m_matchingProcessors.Count; i++){
+					m_matchingProcessors[i].ClearAndReset();
+				}
 				m_puzzleProgress.ResetStage(true);
 			}
 		}

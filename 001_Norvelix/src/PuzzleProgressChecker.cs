@@ -70,7 +70,9 @@ namespace Norvelix
 			}else{
 				bool shouldResetStage_ = CheckTriesExceed();
 				if(shouldResetStage_){
+					// ResetStage tells the listeners itself.
 					ResetStage(shouldResetStage);
+					return;
 				}else if(shouldResetSegment){
 					m_curSegment = 0;
 				}
@@ -82,6 +84,7 @@ namespace Norvelix
 				m_curStage = 0;
 			}
 			m_curSegment = m_curTries = 0;
+			BroadcastProgress(false, false);
 		}
 
 		void BroadcastProgress(bool isNewStage, bool shouldNext){

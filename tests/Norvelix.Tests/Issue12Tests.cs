@@ -377,6 +377,7 @@ public class Issue12Tests
             gen.m_matchingProcessors.Add(stage);
             gen.m_transitionableObjects.Add(stage.gameObject);
         }
+        Scenes.Click(Scenes.Obj("Restart", root.transform), gen.RestartPuzzle);
         return TestGame.Play(root);
     }
 
@@ -384,22 +385,31 @@ public class Issue12Tests
     public void MatchingStagesAdvanceOnTheirSetAndWrongRoundsUseTriesThenRestart()
     {
         TestGame.Fresh();
-        PuzzleEntity entity = Matching(2, true, new[] { 0 }, new[] { 1 });
+        PuzzleEntity entity = Matching(2, true, new[] { 0, 1 }, new[] { 1, 2 });
 
         Assert.False(Live("Stage1"));
-        Tap("Pick00");
+        Tap("Pick00", "Pick01");
         EngineLoop.RunSeconds(0.5f);
         Assert.False(Live("Stage0"));
-        Tap("Pick10");
+        // A round with a wrong first tap costs one try, judged when the round is full.
+        Tap("Pick10", "Pick11");
         EngineLoop.RunSeconds(0.5f);
         Assert.True(Live("Stage1"));
-        Tap("Pick10");
+        Tap("Pick10", "Pick11");
         EngineLoop.RunSeconds(0.5f);
         Assert.False(Live("Stage1"));
-        Tap("Pick00");
+        Tap("Pick00", "Pick01");
         EngineLoop.RunSeconds(0.5f);
+        // A restart mid-round goes back to stage 0, every round afresh.
+        Tap("Pick11", "Restart");
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(Live("Stage0") && !Live("Stage1"));
+        Tap("Pick00", "Restart", "Pick00", "Pick01");
+        EngineLoop.RunSeconds(0.5f);
+        Assert.False(Live("Stage0"));
+        Tap("Pick10", "Pick12");
         Assert.False(Solved(entity));
-        Tap("Pick11");
+        Tap("Pick11", "Pick12");
         Assert.True(Solved(entity));
     }
 
