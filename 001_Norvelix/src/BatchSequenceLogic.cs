@@ -13,6 +13,8 @@ namespace Norvelix
         public List<int> m_values;
         public int m_maxValue;
         public int m_maxSequences;
+        // Set at the first shuffle: the number of units the batch started with.
+        [System.NonSerialized] public int m_unitCount;
 
         public BatchSequenceData(int maxSequences)
         {
@@ -66,15 +68,17 @@ namespace Norvelix
         }
 
         /// <summary>
-        /// With m_maxSequences above 0, replaces values with that many random indices below the old
-        /// count, so the length may change. Values come from 0..m_maxValue when that is set.
+        /// With m_maxSequences above 0, replaces values with that many random indices below the
+        /// count the batch started with, so the length may change. Values come from 0..m_maxValue
+        /// when that is set.
         /// </summary>
         private void ShuffleBatch(BatchSequenceData sequenceData)
         {
             if(sequenceData.m_maxSequences <= 0) { return; }
 
             System.Random rnd = new System.Random();
-            int listLen = sequenceData.m_values.Count;
+            if (sequenceData.m_unitCount == 0) { sequenceData.m_unitCount = sequenceData.m_values.Count; }
+            int listLen = sequenceData.m_unitCount;
             sequenceData.m_values = new List<int>();
             for (int i = 0; i < sequenceData.m_maxSequences; i++)
             {
@@ -138,10 +142,11 @@ namespace Norvelix
                 return -1;
             }
 
-            // A miss reshuffles the current batch, so a retry faces new values.
+            // A miss reshuffles the current batch and queues it, so a retry faces new values.
             if(m_sequenceController.IsMatchPeek(sequence) == false)
             {
                 ShuffleCurrentBatch();
+                QueueCurrentBatch();
                 return -1;
             }
 

@@ -14,6 +14,7 @@ namespace Norvelix
         public List<GameObject> m_segmentObjects = new List<GameObject>();
         public List<GameObject> m_stageObjects = new List<GameObject>();
         private ITransitionable m_seq;
+        private uint m_maxTries;
         private int m_curTries;
         private int m_curStage;
         private int m_curSegment;
@@ -46,6 +47,7 @@ namespace Norvelix
         /// </summary>
         public void OnInit(uint maxTries, int maxStage)
         {
+            m_maxTries = maxTries;
             for(int i = 0; i < m_triesObjects.Count; i++) 
             {
                 if(i < maxTries) 
@@ -99,6 +101,14 @@ namespace Norvelix
             if(null != m_seq && !m_seq.IsPlayingAny()) 
             {
                 m_seq.SetPlay(ev.m_isMatch > -1 ? "OnCorrect" : "OnIncorrect");
+            }
+            // A miss that leaves no try used means the tries ran out and the puzzle restarted, so
+            // the lit segment goes back to the first.
+            if(ev.m_isMatch < 0 && curTries == 0 && m_maxTries > 0 && m_curSegment > 0)
+            {
+                m_segments[m_curSegment].SetPlay("OnInactive");
+                m_curSegment = 0;
+                m_segments[m_curSegment].SetPlay("OnActive");
             }
             // A finished batch with another to come moves the lit segment one step. This needs one
             // more segment than there are batch advances.

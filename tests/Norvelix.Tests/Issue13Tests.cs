@@ -72,15 +72,28 @@ public class Issue13Tests
             for (int i = 0; i < 2; i++)
             {
                 proc.m_sequenceUnits.Add(Unit<SequenceUnit>(proc, "U" + s + i));
+                Scenes.Fades(proc.m_sequenceUnits[i].gameObject, null, 0.1f, ("Flash", 1f));
             }
             proc.m_batchSequences.Add(new BatchSequenceData(new List<int> { s, 1 - s }));
             ind.m_triesObjects.Add(Marker(ind.transform, "Try" + s));
             ind.m_stageObjects.Add(Marker(ind.transform, "Mark" + s));
             ind.m_stageObjects[s].GetComponent<CanvasGroup>().alpha = 0.25f;
+            ind.m_segmentObjects.Add(Marker(ind.transform, "Seg" + s));
         }
+        // Stage 0 has a second batch, shown by its automator, and a segment marker for each batch.
+        var first = gen.m_sequentialProcessors[0];
+        first.m_batchSequences.Add(new BatchSequenceData(new List<int> { 1, 0 }));
+        first.m_sequenceAutomator = first.gameObject.AddComponent<SequenceAutomator>();
+        first.m_sequenceAutomator.m_transitionId = "Flash";
+        Scenes.Click(Scenes.Obj("Play", root.transform), first.AutomateSequence);
         PuzzleEntity entity = TestGame.Play(root);
 
+        Tap("Play");
+        EngineLoop.RunSeconds(1f);
         Tap("U00", "U01");
+        EngineLoop.RunSeconds(0.5f);
+        Assert.Equal(new[] { 0.25f, 1f }, new[] { Alpha("Seg0"), Alpha("Seg1") });
+        Tap("U01", "U00");
         EngineLoop.RunSeconds(0.5f);
         Assert.False(Live("Stage0"));
         Assert.Equal(1f, Alpha("Mark0"));
@@ -91,7 +104,8 @@ public class Issue13Tests
         EngineLoop.RunSeconds(0.5f);
         Assert.Equal(new[] { 1f, 1f, 0.25f }, new[] { Alpha("Try0"), Alpha("Try1"), Alpha("Mark0") });
         Assert.False(Live("Stage0").GetComponent<SequentialProcessor>().HasSolved());
-        Tap("U00", "U01");
+        Assert.Equal(new[] { 1f, 0.25f }, new[] { Alpha("Seg0"), Alpha("Seg1") });
+        Tap("U00", "U01", "U01", "U00");
         EngineLoop.RunSeconds(0.5f);
         Tap("U11", "U10");
         EngineLoop.RunFrames(2);

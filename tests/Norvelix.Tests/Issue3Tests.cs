@@ -51,14 +51,22 @@ public class Issue3Tests
         TestGame.Fresh();
         var results = new Results();
         var units = new List<GameObject>();
-        var batch = new BatchSequenceData(new List<int> { 0, 1, 2 }, 2);
-        Sequence(batch, results, units);
+        var batch = new BatchSequenceData(new List<int> { 0, 1, 2 }, 5);
+        var processor = Sequence(batch, results, units);
         List<int> before = batch.m_values;
-        Assert.Equal(2, before.Count);
+        Assert.Equal(5, before.Count);
         PointerInput.Tap(units[(before[0] + 1) % 3]);
         Assert.Equal(new[] { -1 }, results.Got);
         Assert.NotSame(before, batch.m_values);
-        Assert.Equal(2, batch.m_values.Count);
+        Assert.Equal(5, batch.m_values.Count);
+        // Every reshuffle draws from the three units, and the new values are the ones matched.
+        for (int miss = 0; miss < 10; miss++)
+        {
+            PointerInput.Tap(units[(batch.m_values[0] + 1) % 3]);
+            Assert.All(batch.m_values, v => Assert.InRange(v, 0, 2));
+        }
+        foreach (int v in batch.m_values.ToArray()) PointerInput.Tap(units[v]);
+        Assert.True(processor.HasSolved());
     }
 
     [Fact]
