@@ -109,6 +109,10 @@ namespace Norvelix {
       CheckProgress();
     }
 
+    public void ResetProgress() {
+      m_curProgress = 0;
+    }
+
     public void DisableAll() {
       for (int i = 0; i < m_rotateUnits.Count; i++) {
         m_rotateUnits[i].DisableRotation(true);

@@ -171,6 +171,10 @@ public class Issue13Tests
         Assert.Equal(80f, Rot("Shadow"), 2);
         Turn("W", 90, 0);
         Assert.Equal(1, Live("Log").GetComponent<ProgressLog>().m_triesLeft);
+        // The tries run out: the combination starts again from its first angle.
+        Turn("W", 0, 10);
+        Assert.Equal(2, Live("Log").GetComponent<ProgressLog>().m_triesLeft);
+        Turn("W", 0, 80);
         Assert.False(Solved(entity, "WheelGen"));
         Turn("W", 90, 170);
         Assert.True(Solved(entity, "WheelGen"));
