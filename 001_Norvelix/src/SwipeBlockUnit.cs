@@ -88,16 +88,19 @@ namespace Norvelix
         {
             // Delta is the whole swipe from its start, capped at m_maxMagnitude; what has already
             // been applied since the start is taken off.
-            var candidateMovePos = Vector2.ClampMagnitude(swipeMov.Delta, m_maxMagnitude) - (m_rectTransform.anchoredPosition - m_swipeStartPos);
+            var swipe = Vector2.ClampMagnitude(swipeMov.Delta, m_maxMagnitude);
+            var candidateMovePos = swipe - (m_rectTransform.anchoredPosition - m_swipeStartPos);
 
             if (m_swipeAxis == SwipeAxis.Both)
             {
                 // both only.
 
                 Vector2 pos = Vector2.zero;
-                // Movement keeps only the stronger axis; a tie gives vertical motion.
-                pos.x = Mathf.Abs(candidateMovePos.x) > Mathf.Abs(candidateMovePos.y) ? candidateMovePos.x : 0;
-                pos.y = pos.x != 0 ? 0 : candidateMovePos.y;
+                // Movement keeps only the stronger axis of the whole swipe; a tie gives vertical
+                // motion.
+                bool isHorizontal = Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y);
+                pos.x = isHorizontal ? candidateMovePos.x : 0;
+                pos.y = isHorizontal ? 0 : candidateMovePos.y;
                 m_moveCandidatePos = pos;
             }
             else if (m_swipeAxis != SwipeAxis.None)

@@ -352,7 +352,7 @@ public class Issue13Tests
         target.m_offset = new Vector2(-50, 0);
         target.m_winPos = new Vector2(-300, 0);
         gen.m_swipeObjects.Add(target.gameObject);
-        foreach (var (name, axis, y) in new[] { ("Bar", SwipeAxis.Vertical, 0f), ("Wall", SwipeAxis.None, 250f) })
+        foreach (var (name, axis, y) in new[] { ("Bar", SwipeAxis.Vertical, 0f), ("Wall", SwipeAxis.None, 250f), ("Crate", SwipeAxis.Both, -230f) })
         {
             var block = Unit<SwipeBlockUnit>(gen, name, -150, y);
             block.m_swipeAxis = axis;
@@ -366,6 +366,8 @@ public class Issue13Tests
         Assert.Equal(new Vector2(-150, 100), Pos("Bar"));
         PointerInput.Drag(Live("Bar"), Vector2.zero, new Vector2(0, 100));
         Assert.Equal(new Vector2(-150, 140), Pos("Bar"));
+        PointerInput.Drag(Live("Crate"), Vector2.zero, new Vector2(250, 20));
+        Assert.Equal(new[] { 49.36f, -230f }, new[] { Pos("Crate").x, Pos("Crate").y }, (a, b) => Mathf.Abs(a - b) < 0.1f);
         EngineLoop.RunSeconds(4f);
         Assert.True(Pos("Key").x < -300);
         Assert.True(Solved(entity, "SwipeGen"));
