@@ -72,11 +72,10 @@ namespace Norvelix
 
         /// <summary>
         /// With no solve condition yet nothing is solved, since conditions may still be added.
-        /// Every condition is asked on every check, since some tell listeners what they find.
         /// </summary>
         public bool UpdatePuzzleChecker()
         {
-            if (!m_hasSolved && m_solveConditions.Count > 0 && m_solveConditions.FindAll(x => x.HasSolved()).Count == m_solveConditions.Count)
+            if (!m_hasSolved && m_solveConditions.Count > 0 && HaveAllConditionsSolved())
             {
                 m_hasSolved = true;
                 m_isPostProcessing = true;
@@ -89,6 +88,20 @@ namespace Norvelix
                 m_isPostProcessing = m_postProcessor.UpdatePostProcessor();
             }
             return m_hasSolved;
+        }
+
+        /// <summary>
+        /// Asks every condition, not stopping at the first false, since some tell listeners what
+        /// they find.
+        /// </summary>
+        private bool HaveAllConditionsSolved()
+        {
+            bool allSolved = true;
+            for (int i = 0; i < m_solveConditions.Count; ++i)
+            {
+                allSolved &= m_solveConditions[i].HasSolved();
+            }
+            return allSolved;
         }
 
         public void AddPlayabilityCondition(IPuzzlePlayabilityCondition playCondition)
