@@ -26,6 +26,7 @@ namespace Norvelix
 		private List< IViewListener > m_screenListeners = new List< IViewListener >{};
 		
 		private CSceneController m_sceneController;
+		private bool m_isShown;
 		
 		/// <summary>
 		/// Entries with no IViewListener are skipped silently; calling this twice adds every
@@ -52,6 +53,7 @@ namespace Norvelix
 		public void Setup( CSceneController sceneController )
 		{
 			InitListeners();
+			m_isShown = gameObject.activeSelf;
 			
 			m_sceneController = sceneController;
 			m_sceneController.AddSceneObserver( this );
@@ -77,7 +79,7 @@ namespace Norvelix
 			{
 				if (ev.m_buttonId == m_buttonOpenerIds[i])
 				{
-					if (gameObject.activeSelf == ev.m_setShow)	{ return; }
+					if (m_isShown == ev.m_setShow)	{ return; }
 					SetVisibleData setVisibleEv = new SetVisibleData( m_screenId, ev.m_setShow, m_isOneAtATime );
 					m_sceneController.ProcessSceneEvent< SetVisibleData >( setVisibleEv );
 					break;
@@ -87,7 +89,7 @@ namespace Norvelix
 		
 		/// <summary>
 		/// When the event names another screen and both it and this one are one-at-a-time, an
-		/// active screen here closes itself.
+		/// shown screen here closes itself.
 		/// </summary>
 		public void ReceiveMessage( SetVisibleData ev )
 		{
@@ -95,7 +97,7 @@ namespace Norvelix
 			{
 				m_sceneController.PlayTransition( this, ev.m_visible ? m_onAppear : m_onDisappear );
 			}
-			else if (gameObject.activeSelf && m_isOneAtATime && ev.m_isOneAtATime)
+			else if (m_isShown && m_isOneAtATime && ev.m_isOneAtATime)
 			{
 				m_sceneController.PlayTransition( this, m_onDisappear );
 			}
@@ -135,7 +137,7 @@ namespace Norvelix
 			}
 			// Activation follows the listener calls, so OnWillAppear runs while the object may
 			// still be inactive.
-			if (transitionId == m_onAppear)			{ gameObject.SetActive( true ); }
+			if (transitionId == m_onAppear)			{ gameObject.SetActive( true ); m_isShown = true; }
 		}
 		
 		public void DidPlay( string transitionId )
@@ -145,8 +147,9 @@ namespace Norvelix
 				if (transitionId == m_onAppear)			{ m_screenListeners[i].OnDidAppear(); }
 				else if (transitionId == m_onDisappear)	{ m_screenListeners[i].OnDidDisappear(); }
 			}
-			// Without m_hideOnDisappear the object stays active after disappearing, and so still
-			// counts as open for one-at-a-time closing.
+			// Without m_hideOnDisappear the object stays active after disappearing, but no longer
+			// counts as shown.
+			if (transitionId == m_onDisappear)			{ m_isShown = false; }
 			if (m_hideOnDisappear && transitionId == m_onDisappear)			{ gameObject.SetActive( false ); }
 		}
 		

@@ -281,6 +281,8 @@ public class Issue4Tests
     {
         TestGame.Fresh();
         CScreen menu = Screen("menu"), shop = Screen("shop"), help = Screen("help");
+        shop.m_hideOnDisappear = false;
+        shop.m_buttonOpenerIds.Add("shopButton");
         s_log = "";
         CSceneController ctl = Scene(menu, shop, help);
         EngineLoop.RunFrames(40);
@@ -294,6 +296,17 @@ public class Issue4Tests
         Assert.True(shop.gameObject.activeSelf && !menu.gameObject.activeSelf && !help.gameObject.activeSelf);
         Assert.Equal(1f, shop.GetComponent<CanvasGroup>().alpha);
         Assert.Equal("shop.WA menu.WD shop.DA menu.DD ", s_log);
+
+        // shop stays active when it disappears, yet counts as hidden: help does not close it again, and its button shows it.
+        ctl.ProcessSceneEvent(new SetVisibleData("menu", true, true));
+        EngineLoop.RunFrames(40);
+        s_log = "";
+        ctl.ProcessSceneEvent(new SetVisibleData("help", true, true));
+        EngineLoop.RunFrames(40);
+        ctl.ProcessSceneEvent(new ButtonOpenerData("shopButton", true));
+        EngineLoop.RunFrames(40);
+        Assert.Equal("help.WA menu.WD help.DA menu.DD help.WD shop.WA help.DD shop.DA ", s_log);
+        Assert.True(shop.gameObject.activeSelf && !help.gameObject.activeSelf && shop.GetComponent<CanvasGroup>().alpha == 1f);
     }
 
     [Fact]
