@@ -114,7 +114,8 @@ namespace Norvelix
                 scale += new Vector2(rectTransform.localScale.x, rectTransform.localScale.y);
             }
 
-            rectTransform.DOScale(scale, scaleData.m_tween.m_duration)
+            // Depth keeps its current scale; only x and y are tweened.
+            rectTransform.DOScale(new Vector3(scale.x, scale.y, rectTransform.localScale.z), scaleData.m_tween.m_duration)
                 .SetDelay(scaleData.m_tween.m_delay)
                 .SetEase(scaleData.m_tween.m_easeType)
                 .SetLoops(scaleData.m_tween.m_loop.m_loopCount, scaleData.m_tween.m_loop.m_loopType);

@@ -208,7 +208,7 @@ public class Issue4Tests
         Assert.Equal("ABCBA", clips);
         Assert.Equal(new Vector2(110f, 10f), img.rectTransform.anchoredPosition);
         Assert.Equal(new Color(1f, 0f, 0f, 0.5f), img.color);
-        Assert.Equal(new Vector3(2f, 2f, 0f), img.transform.localScale);
+        Assert.Equal(new Vector3(2f, 2f, 1f), img.transform.localScale);
         Assert.Equal(90f, img.transform.eulerAngles.z, 2);
         Assert.Equal(new Vector2(50f, 50f), tTr.m_rectTransform.anchoredPosition);
         Assert.Equal(3f, tTr.transform.localScale.x, 3);
