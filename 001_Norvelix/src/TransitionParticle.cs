@@ -75,6 +75,7 @@ namespace Norvelix
 
         public void Stop()
         {
+            m_timer = null;
             ParticleManager pm = GameEngine.Instance.GetSystem<ParticleManager>();
 
             if (null != pm)
@@ -85,6 +86,12 @@ namespace Norvelix
 
         public bool IsPlaying()
         {
+            // A pending delayed action counts as playing.
+            if (null != m_timer)
+            {
+                return true;
+            }
+
             ParticleManager pm = GameEngine.Instance.GetSystem<ParticleManager>();
 
             if (null != pm)

@@ -197,7 +197,7 @@ public class Issue4Tests
         tAn.Play();
         tPlay.Play();
         Frames(6);
-        Assert.False(fx.activeSelf);
+        Assert.True(!fx.activeSelf && tPlay.IsPlaying());
         Frames(10);
         Assert.True(pm.IsPlaying("fx") && tPlay.IsPlaying());
         tStop.Play();
