@@ -43,7 +43,7 @@ namespace Norvelix
 			if(m_particleSystems != null) {
 				foreach (var particleSystem in m_particleSystems) {
 					var em = particleSystem.emission;
-					em.enabled = true;
+					em.enabled = false;
 				}
 
 				gameObject.SetActive(false);
