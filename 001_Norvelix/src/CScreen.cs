@@ -88,7 +88,7 @@ namespace Norvelix
 		}
 		
 		/// <summary>
-		/// When the event names another screen and both it and this one are one-at-a-time, an
+		/// When the event names another screen and both it and this one are one-at-a-time, a
 		/// shown screen here closes itself.
 		/// </summary>
 		public void ReceiveMessage( SetVisibleData ev )
