@@ -56,8 +56,13 @@ namespace Norvelix {
       }
 
       // Slot index is the passenger count minus one, so the first passenger gets offset 0 and the
-      // second offset 1. The offsets list needs at least MAX_PASSENGERS entries.
-      Vector2 passengerDeployPos = CommonData.RTransform.anchoredPosition + m_deployPosOffsets[m_passengers.Count - MIN_PASSENGERS];
+      // second offset 1, or offset 0 when the one left aboard holds offset 1. The offsets list needs
+      // at least MAX_PASSENGERS entries.
+      int slot = m_passengers.Count - MIN_PASSENGERS;
+      if (slot > 0 && m_passengers[0].CommonData.RTransform.anchoredPosition == CommonData.RTransform.anchoredPosition + m_deployPosOffsets[slot]) {
+        slot = 0;
+      }
+      Vector2 passengerDeployPos = CommonData.RTransform.anchoredPosition + m_deployPosOffsets[slot];
       passenger.CommonData.SetPos(passengerDeployPos);
     }
 

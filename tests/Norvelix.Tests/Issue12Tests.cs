@@ -336,6 +336,12 @@ public class Issue12Tests
 
         DragOnto("Gazelle0", "Raft");
         Assert.Equal(new Vector2(-320, 0), Pos("Gazelle0"));
+        DragOnto("Lion0", "Raft");
+        Drag("Gazelle0", 0, 300);
+        DragOnto("Gazelle1", "Raft");
+        Assert.Equal(new[] { new Vector2(-280, 0), new Vector2(-320, 0) }, new[] { Pos("Lion0"), Pos("Gazelle1") });
+        Drag("Gazelle1", 0, 300);
+        Drag("Lion0", 0, 300);
         Drag("Lion0", 0, 50);
         Assert.Equal(new Vector2(-600, 0), Pos("Lion0"));
         Tap("Raft");
