@@ -26,7 +26,7 @@ namespace Norvelix
 			// Copies the list, so later edits to the caller's list do not change the targets.
 			m_correctPos = new List<Vector2>(correctPos);
 			m_rectTransform = gameObject.GetComponent<RectTransform>();
-			m_initialPos = m_rectTransform.localPosition;
+			m_initialPos = m_rectTransform.anchoredPosition;
 			m_initialScale = m_rectTransform.localScale;
 			m_transitionable = gameObject.GetComponent<ITransitionable>();
 			m_draggable = gameObject.GetComponent<DraggableObject>();

@@ -30,6 +30,7 @@ namespace Norvelix
 		
 		private void ResetText( int idx )
 		{
+			m_texts[idx].DOKill();
 			Color c = m_texts[idx].color;
 			c.a = 0.0f;
 			m_texts[idx].color = c;
