@@ -139,11 +139,14 @@ namespace Norvelix
             m_transitionUtil.SetMove(m_image.rectTransform, new InterpolationData(new Vec2(m_unitData.Pos.x, m_unitData.Pos.y), m_tweenData));
         }
         /// <summary>
-        /// Takes the first target cell without moving the tile. This needs at least one target.
+        /// Takes the first target cell without moving the tile; a tile without one keeps its cell.
         /// </summary>
         public void ForceSolve()
         {
-            m_unitData = m_desiredGrids[0];
+            if(m_desiredGrids.Count > 0)
+            {
+                m_unitData = m_desiredGrids[0];
+            }
         }
         public bool IsPlacedCorrectly() 
         {

@@ -4,6 +4,7 @@ using Norvelix;
 using NorvelixHost;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static TestGame;
@@ -292,6 +293,10 @@ public class Issue13Tests
         Swipe("A", 100);
         Swipe("B", 100);
         Assert.Equal(new[] { 100f, 0f, 100f, 200f, 0f }, Xs("AGBCH"));
+        // Started again, the solved grids are forced solved, the pivots without targets with them.
+        SceneManager.LoadScene("Gameplay");
+        EngineLoop.RunSeconds(1.5f);
+        Assert.Empty(EngineLoop.Errors);
         Swipe("E", -100);
         Assert.Equal(new[] { 200f, 0f, 100f }, Xs("DEF"));
         Assert.False(Solved(entity, "RubGen"));
