@@ -78,20 +78,20 @@ namespace Norvelix
             var candidateRow = unitData.Row + swipeMov.Horizontal;
             var candidateCol = unitData.Col + (swipeMov.Vertical * -1);
             
-            // On a single-axis swipe, the delta's sign on the other axis can shift the target
-            // diagonally. For example, Horizontal 1 with a positive Delta.y gives row + 1 and col
-            // - 1. A zero component leaves it unchanged.
+            // On a single-axis swipe, the other axis moves only as far as the swipe counts it, so
+            // a slight drift (less than half the main axis) keeps the target in the tile's line.
+            // For example, Horizontal 1 with a small positive Delta.y gives row + 1, same col.
             if(swipeMov.Vertical == 0 && swipeMov.Horizontal != 0) {
                 if(swipeMov.Delta != Vector2.zero) 
                 {
-                    candidateCol = unitData.Col + (Math.Sign(swipeMov.Delta.y) * -1);
+                    candidateCol = unitData.Col + (swipeMov.Vertical * -1);
                 }
             }
             else if(swipeMov.Vertical != 0 && swipeMov.Horizontal == 0) 
             {
                 if(swipeMov.Delta != Vector2.zero) 
                 {
-                    candidateRow = unitData.Row + Math.Sign(swipeMov.Delta.x);
+                    candidateRow = unitData.Row + swipeMov.Horizontal;
                 }
             }
                 

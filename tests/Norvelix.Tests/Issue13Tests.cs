@@ -254,11 +254,11 @@ public class Issue13Tests
         }
     }
 
-    static void Swipe(string name, float dx)
+    static void Swipe(string name, float dx, float dy = 0)
     {
         GameObject go = Live(name);
         Vector2 p = go.transform.position;
-        PointerInput.Drag(go, p, p + new Vector2(dx, 0));
+        PointerInput.Drag(go, p, p + new Vector2(dx, dy));
         EngineLoop.RunSeconds(0.3f);
     }
 
@@ -290,7 +290,7 @@ public class Issue13Tests
         Swipe("A", -100);
         Swipe("B", -100);
         Assert.Equal(new[] { 0f, 100f, 0f, 100f, 200f }, Xs("AGBCH"));
-        Swipe("A", 100);
+        Swipe("A", 100, 10);
         Swipe("B", 100);
         Assert.Equal(new[] { 100f, 0f, 100f, 200f, 0f }, Xs("AGBCH"));
         // Started again, the solved grids are forced solved, the pivots without targets with them.
