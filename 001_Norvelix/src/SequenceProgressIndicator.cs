@@ -97,8 +97,9 @@ namespace Norvelix
             }
             SetStages(curStage);
             // A running sequence animation is never interrupted, so a result arriving meanwhile
-            // shows nothing. Any m_isMatch above -1 counts as correct.
-            if(null != m_seq && !m_seq.IsPlayingAny()) 
+            // shows nothing. Any m_isMatch above -1 counts as correct, except a finished batch
+            // without segments, which plays its own animation below.
+            if(null != m_seq && !m_seq.IsPlayingAny() && (ev.m_isMatch != 0 || m_segments.Count > 0)) 
             {
                 m_seq.SetPlay(ev.m_isMatch > -1 ? "OnCorrect" : "OnIncorrect");
             }

@@ -81,6 +81,12 @@ public class Issue13Tests
             ind.m_stageObjects[s].GetComponent<CanvasGroup>().alpha = 0.25f;
             ind.m_segmentObjects.Add(Marker(ind.transform, "Seg" + s));
         }
+        // A second indicator without segments shows each finished batch on its own light.
+        var bare = Unit<SequenceProgressIndicator>(gen, "Ind2");
+        bare.m_seqObject = Scenes.Obj("Light", bare.transform);
+        Scenes.Fades(bare.m_seqObject, null, 0.1f, ("OnCorrect", 0.5f), ("OnIncorrect", 0.25f), ("OnCorrectSegment", 0.75f));
+        bare.m_triesObjects = ind.m_triesObjects;
+        gen.m_listenerObjects.Add(bare.gameObject);
         // Stage 0 has a second batch, shown by its automator, and a segment marker for each batch.
         var first = gen.m_sequentialProcessors[0];
         first.m_batchSequences.Add(new BatchSequenceData(new List<int> { 1, 0 }));
@@ -91,9 +97,12 @@ public class Issue13Tests
 
         Tap("Play");
         EngineLoop.RunSeconds(1f);
-        Tap("U00", "U01");
+        Tap("U00");
+        EngineLoop.RunSeconds(0.2f);
+        Assert.Equal(0.5f, Alpha("Light"));
+        Tap("U01");
         EngineLoop.RunSeconds(0.5f);
-        Assert.Equal(new[] { 0.25f, 1f }, new[] { Alpha("Seg0"), Alpha("Seg1") });
+        Assert.Equal(new[] { 0.25f, 1f, 0.75f }, new[] { Alpha("Seg0"), Alpha("Seg1"), Alpha("Light") });
         Tap("U01", "U00");
         EngineLoop.RunSeconds(0.5f);
         Assert.False(Live("Stage0"));
