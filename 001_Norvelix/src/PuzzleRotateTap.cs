@@ -33,8 +33,8 @@ namespace Norvelix
                 if (condition != null)
                 {
                     conditions.Add(condition);
+                    m_rotateTapPiece[i].Setup(this);
                 }
-                m_rotateTapPiece[i].Setup(this);
             }
             m_puzzleChecker = GetComponent<IPuzzleChecker>();
             m_puzzleChecker.Setup(puzzleEntity, this, conditions);
@@ -54,7 +54,10 @@ namespace Norvelix
             {
                 for (int i = 0; i < m_rotateTapPiece.Count; i++)
                 {
-                    m_rotateTapPiece[i].RotatePiece();
+                    if (m_rotateTapPiece[i] != null)
+                    {
+                        m_rotateTapPiece[i].RotatePiece();
+                    }
                 }
             }
         }
