@@ -116,6 +116,10 @@ namespace Norvelix
         {
             if(m_canProcess) 
             {
+                if(null != m_sfxSlide)
+                {
+                    m_sfxSlide.Play();
+                }
                 // The current cell is read before the swap because SetSlideTo overwrites it.
                 var currentData  = m_current.GetSlideBlocksData();
                 m_current.SetSlideTo(m_candidate.GetSlideBlocksData());
