@@ -119,8 +119,9 @@ namespace Norvelix
 
         public bool IsSliding()
         {
-            // A tile counts as sliding only while it is flagged and its image is still tweening.
-            return m_isSliding && m_transitionUtil.IsPlaying(m_image);
+            // A tile counts as sliding while its image still tweens from an earlier move, so a new
+            // swipe waits for it; the swipe already under way on the tile does not count.
+            return !m_isSliding && m_transitionUtil.IsPlaying(m_image);
         }
         public bool IsPivot() {
             return m_isEmpty;
