@@ -119,8 +119,9 @@ namespace Norvelix
 
         public bool IsSliding()
         {
-            // A tile counts as sliding only while it is flagged and its image is still tweening.
-            return m_isSliding && m_transitionUtil.IsPlaying(m_image);
+            // A tile counts as sliding while its image still tweens from an earlier move, so a new
+            // swipe waits for it; the swipe already under way on the tile does not count.
+            return !m_isSliding && m_transitionUtil.IsPlaying(m_image);
         }
         public bool IsPivot() {
             return m_isEmpty;
@@ -139,11 +140,14 @@ namespace Norvelix
             m_transitionUtil.SetMove(m_image.rectTransform, new InterpolationData(new Vec2(m_unitData.Pos.x, m_unitData.Pos.y), m_tweenData));
         }
         /// <summary>
-        /// Takes the first target cell without moving the tile. This needs at least one target.
+        /// Takes the first target cell without moving the tile; a tile without one keeps its cell.
         /// </summary>
         public void ForceSolve()
         {
-            m_unitData = m_desiredGrids[0];
+            if(m_desiredGrids.Count > 0)
+            {
+                m_unitData = m_desiredGrids[0];
+            }
         }
         public bool IsPlacedCorrectly() 
         {
