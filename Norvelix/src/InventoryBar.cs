@@ -28,32 +28,31 @@ namespace Norvelix
 
         void Awake()
         {
-            Transform tfm = transform.parent;
-            InventoryView inventoryView = tfm.GetComponent<InventoryView>();
+            InventoryView inventoryView = transform.parent.GetComponent<InventoryView>();
             if (inventoryView)
             {
                 m_inventoryView = inventoryView;
             }
             foreach (Transform child in transform)
             {
-                var c = child.GetComponent<IInventoryItem>();
-                if(c != null)
+                var item = child.GetComponent<IInventoryItem>();
+                if(item != null)
                 {
-                    m_inventoryItems.Add(c);
+                    m_inventoryItems.Add(item);
                 }
             }
 
-            int temp = MAX_INVENTORY_ITEM - m_inventoryItems.Count;
-            for(int i = 0; i < temp; i++)
+            int emptySlotCount = MAX_INVENTORY_ITEM - m_inventoryItems.Count;
+            for(int i = 0; i < emptySlotCount; i++)
             {
-                GameObject obj = Instantiate(m_inventoryItemPrefab);
-                obj.transform.SetParent(transform, false);
-                var c = obj.GetComponent<InventoryItem>();
-                if (c)
+                GameObject itemObject = Instantiate(m_inventoryItemPrefab);
+                itemObject.transform.SetParent(transform, false);
+                var item = itemObject.GetComponent<InventoryItem>();
+                if (item)
                 {
-                    c.SetInventoryView(m_inventoryView);
-                    c.SetContent(null, new Vec2(0f, 0f), false);
-                    m_inventoryItems.Add(c);
+                    item.SetInventoryView(m_inventoryView);
+                    item.SetContent(null, new Vec2(0f, 0f), false);
+                    m_inventoryItems.Add(item);
                 }
             }
         }
@@ -62,8 +61,8 @@ namespace Norvelix
         {
             foreach(var item in m_inventoryItems)
             {
-                var i = item as InventoryItem;
-                if(i && null == i.GetContent())
+                var inventoryItem = item as InventoryItem;
+                if(inventoryItem && null == inventoryItem.GetContent())
                 {
                     return false;
                 }
@@ -168,10 +167,10 @@ namespace Norvelix
         {
             foreach(var item in m_inventoryItems)
             {
-                var i = item as InventoryItem;
-                if(i)
+                var inventoryItem = item as InventoryItem;
+                if(inventoryItem)
                 {
-                    i.ClearSelection();
+                    inventoryItem.ClearSelection();
                 }
             }
         }
@@ -180,8 +179,8 @@ namespace Norvelix
         {
             foreach (var item in m_inventoryItems)
             {
-                var i = item as InventoryItem;
-                if (i != null && i.GetInventoryId() == inventoryId)
+                var inventoryItem = item as InventoryItem;
+                if (inventoryItem != null && inventoryItem.GetInventoryId() == inventoryId)
                 {
                     return true;
                 }
@@ -194,8 +193,8 @@ namespace Norvelix
         {
             foreach (var item in m_inventoryItems)
             {
-                var i = item as InventoryItem;
-                if (i && null != i.GetContent())
+                var inventoryItem = item as InventoryItem;
+                if (inventoryItem && null != inventoryItem.GetContent())
                 {
                     return true;
                 }

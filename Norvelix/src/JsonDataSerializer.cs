@@ -12,9 +12,9 @@ namespace Norvelix
         {
             string jsonData = JsonUtility.ToJson(data, true);
             // Creates or overwrites the file; an exception before Close leaves it open.
-            var sr = File.CreateText(path);
-            sr.Write(jsonData);
-            sr.Close();
+            var writer = File.CreateText(path);
+            writer.Write(jsonData);
+            writer.Close();
         }
 
         public T Load<T>(string path)

@@ -4,7 +4,7 @@ using Norvelix;
 public class LASceneBuilder : MonoBehaviour {
 	public GameObject[] PuzzleObjects;
 	public LASceneData m_sceneData;
-	private IDataSerializer ds = new JsonDataSerializer();
+	private IDataSerializer m_serializer = new JsonDataSerializer();
 	public bool m_saveEditableData;
 
 	/// <summary>
@@ -25,13 +25,13 @@ public class LASceneBuilder : MonoBehaviour {
 			}
 		}	 
 		string path = GameConstants.SAVED_DATA_FOLDER + "scenedata/" + m_sceneData.m_sceneId + GameConstants.SAVED_FILE_FORMAT;
-		ds.Save<LASceneData>(m_sceneData, path);
+		m_serializer.Save<LASceneData>(m_sceneData, path);
 
         // The optional copy uses the same path as LAScenePersister.GetEditableSceneDataPath, so
         // the game loads it instead of the bundled data.
         if (m_saveEditableData) {
             string editablepath = System.IO.Path.Combine(Application.persistentDataPath, m_sceneData.m_sceneId + GameConstants.EDITABLE_SAVED_DATA_SUFFIX + GameConstants.SAVED_FILE_FORMAT);
-            ds.Save<LASceneData>(m_sceneData, editablepath);
+            m_serializer.Save<LASceneData>(m_sceneData, editablepath);
         }
 		print (m_sceneData.m_sceneId + " successfully saved");
 	}

@@ -136,10 +136,10 @@ namespace Norvelix
                 m_selectedUnits.Add(toggleables[0] as PegUnit);
                 m_selectedUnits.Add(toggleables[1] as PegUnit);
                 m_toggleController.Clear();
-                var unitToDesSapph = CheckMove();
-                if (null != unitToDesSapph)
+                var jumpedUnit = CheckMove();
+                if (null != jumpedUnit)
                 {
-                    unitToDesSapph.SetEmpty(true);
+                    jumpedUnit.SetEmpty(true);
                     // The jumped peg is removed and the FROM and TO states are swapped, moving the
                     // peg into the hole.
                     m_swapController.SetSwap(m_selectedUnits[0], m_selectedUnits[1]);

@@ -19,8 +19,8 @@ namespace Norvelix {
     /// </summary>
     bool IsMoreLions(int offsetPos) {
       // Units aboard the raft count toward the side stored in their own OffsetPos.
-      List<LionGazelleUnit> filteredUnits = Units.FindAll(_ => _.CommonData.OffsetPos == offsetPos);
-      List<LionGazelleUnit> lionUnits = filteredUnits.FindAll(_ => _.m_unitType == LION_UNIT_TYPE);
+      List<LionGazelleUnit> filteredUnits = Units.FindAll(unit => unit.CommonData.OffsetPos == offsetPos);
+      List<LionGazelleUnit> lionUnits = filteredUnits.FindAll(unit => unit.m_unitType == LION_UNIT_TYPE);
 
       int gazelleLen = filteredUnits.Count - lionUnits.Count;
       if (gazelleLen > 0 && gazelleLen < lionUnits.Count) {

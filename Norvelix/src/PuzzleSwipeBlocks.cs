@@ -45,17 +45,17 @@ namespace Norvelix
             {
                 // Objects without ISwipeBlocksUnit are skipped; only those implementing
                 // IPuzzleSolveCondition add to solving.
-                var swipeObj = m_swipeObjects[i].GetComponent<ISwipeBlocksUnit>();
+                var swipeUnit = m_swipeObjects[i].GetComponent<ISwipeBlocksUnit>();
                 
-                if (swipeObj != null)
+                if (swipeUnit != null)
                 {
-                    swipeObj.Setup(puzzleEntity);
-                    m_swipeUnits.Add(swipeObj);
+                    swipeUnit.Setup(puzzleEntity);
+                    m_swipeUnits.Add(swipeUnit);
 
-                    var key = swipeObj as IPuzzleSolveCondition;
-                    if (key != null)
+                    var solveCondition = swipeUnit as IPuzzleSolveCondition;
+                    if (solveCondition != null)
                     {
-                        solveConditions.Add(key);
+                        solveConditions.Add(solveCondition);
                     }
                 }
             }
