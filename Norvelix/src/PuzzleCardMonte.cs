@@ -31,16 +31,14 @@ namespace Norvelix
 
         public void Init(PuzzleEntity puzzleEntity)
         {
-            List<IPuzzleSolveCondition> list = new List<IPuzzleSolveCondition>();
+            List<IPuzzleSolveCondition> solveConditions = new List<IPuzzleSolveCondition>();
             m_puzzleChecker = GetComponent<IPuzzleChecker>();
             for (int i = 0; i < m_processors.Count; ++i)
             {
                 m_processors[i].Setup(puzzleEntity, m_puzzleChecker);
-                // The "as" cast yields null if a processor does not implement
-                // IPuzzleSolveCondition, and that null still goes into the condition list.
-                list.Add(m_processors[i] as IPuzzleSolveCondition);
+                solveConditions.Add(m_processors[i]);
             }
-            m_puzzleChecker.Setup(puzzleEntity, this, list);
+            m_puzzleChecker.Setup(puzzleEntity, this, solveConditions);
         }
 
         public void OnDoneInitAll()
@@ -53,16 +51,16 @@ namespace Norvelix
         /// </summary>
         public bool IsBusy()
         {
-            bool ret = false;
+            bool isAnyProcessorPlaying = false;
             for (int i = 0; i < m_processors.Count; ++i)
             {
                 if (m_processors[i].IsPlaying)
                 {
-                    ret = true;
+                    isAnyProcessorPlaying = true;
                     break;
                 }
             }
-            return ret || m_puzzleChecker.IsBusy();
+            return isAnyProcessorPlaying || m_puzzleChecker.IsBusy();
         }
 
         public void UpdatePuzzleGenerator()

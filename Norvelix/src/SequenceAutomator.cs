@@ -41,11 +41,11 @@ namespace Norvelix
             }
 
             // A copy is kept so the sound step can find which unit is playing.
-            m_curSequence = new List<int>((IEnumerable<int>)sequences);
+            m_curSequence = new List<int>(sequences);
             for(int i = 0; i < sequences.Count; i++)
             {
-                int val = sequences[i];
-                m_transitionManager.AddTransition(m_seqAutoObjects[val].m_transitionable, m_transitionId);
+                int unitIdx = sequences[i];
+                m_transitionManager.AddTransition(m_seqAutoObjects[unitIdx].m_transitionable, m_transitionId);
             }
         }
 
@@ -61,10 +61,10 @@ namespace Norvelix
                 m_numSequence = m_transitionManager.CountTransition();
                 if (m_numSequence > 0)
                 {
-                    int val = m_curSequence[m_curSequence.Count - m_numSequence];
-                    if(null != m_seqAutoObjects[val].m_sfx)
+                    int unitIdx = m_curSequence[m_curSequence.Count - m_numSequence];
+                    if(null != m_seqAutoObjects[unitIdx].m_sfx)
                     {
-                        m_seqAutoObjects[val].m_sfx.Play();
+                        m_seqAutoObjects[unitIdx].m_sfx.Play();
                     }
                 }
             }
@@ -78,13 +78,13 @@ namespace Norvelix
             m_transitionManager = new TransitionManagerQueue();
             for (int i = 0; i < sequenceUnits.Count; i++)
             {
-                ITransitionable t =sequenceUnits[i].GetComponent<ITransitionable>();
-                SfxComponent s = sequenceUnits[i].GetComponent<SfxComponent>();
-                if(null != s)
+                ITransitionable transitionable = sequenceUnits[i].GetComponent<ITransitionable>();
+                SfxComponent sfx = sequenceUnits[i].GetComponent<SfxComponent>();
+                if(null != sfx)
                 {
-                    s.Setup(puzzleEnt.GetGameStarter().GetGameEngine().GetSystem<AudioManager>());
+                    sfx.Setup(puzzleEnt.GetGameStarter().GetGameEngine().GetSystem<AudioManager>());
                 }
-                m_seqAutoObjects.Add(new SequenceAutoObject(t, s));
+                m_seqAutoObjects.Add(new SequenceAutoObject(transitionable, sfx));
             }
 
             if(null != m_triggerObject)
