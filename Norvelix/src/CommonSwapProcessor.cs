@@ -28,8 +28,7 @@ namespace Norvelix
             // order; that order fixes each unit's starting index.
             if (m_swapUnits.Count == 0)
             {
-                var units = GetComponentsInChildren<SwapUnit>();
-                m_swapUnits = new List<SwapUnit>(units);
+                m_swapUnits = new List<SwapUnit>(GetComponentsInChildren<SwapUnit>());
             }
 
             // Units get their index before any shuffle, so each unit's origin slot is the one it

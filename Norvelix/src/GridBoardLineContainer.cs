@@ -13,8 +13,7 @@ namespace Norvelix
 			// A list filled in the Inspector is kept; children are searched only when it is empty.
 			if (m_gridBoardLines.Count == 0)
 			{
-				var gridBoardLines = GetComponentsInChildren<GridBoardLine>();
-				m_gridBoardLines = new List<GridBoardLine>(gridBoardLines);
+				m_gridBoardLines = new List<GridBoardLine>(GetComponentsInChildren<GridBoardLine>());
 			}
 		}
 

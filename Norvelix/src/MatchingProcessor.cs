@@ -21,8 +21,7 @@ namespace Norvelix
 
 		void InitUnits(){
 			if(0 == m_units.Count){
-				MatchingUnit[] units = GetComponentsInChildren<MatchingUnit>();
-				m_units = new List<MatchingUnit>(units);
+				m_units = new List<MatchingUnit>(GetComponentsInChildren<MatchingUnit>());
 			}
 			for(int i = 0; i < m_units.Count; i++){
 				m_units[i].Setup(this, i, m_puzzleEntity);

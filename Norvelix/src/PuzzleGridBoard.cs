@@ -37,8 +37,7 @@ namespace Norvelix
 		{
 			if (m_boardUnits.Count == 0)
 			{
-				var boardUnits = m_boardUnitParent.GetComponentsInChildren<GridBoardUnit>();
-				m_boardUnits = new List<GridBoardUnit>(boardUnits);
+				m_boardUnits = new List<GridBoardUnit>(m_boardUnitParent.GetComponentsInChildren<GridBoardUnit>());
 			}
 
 			List<IPuzzleSolveCondition> solveConditions = new List<IPuzzleSolveCondition>();
@@ -50,7 +49,7 @@ namespace Norvelix
 				for (int c = 0; c < m_gridCol; c++)
 				{
 					m_boardUnits[index].Setup(r, c, this);
-					IPuzzleSolveCondition solveCondition = m_boardUnits[index] as IPuzzleSolveCondition;
+					IPuzzleSolveCondition solveCondition = m_boardUnits[index];
 					if (solveCondition != null)
 					{
 						solveConditions.Add(solveCondition);

@@ -42,8 +42,7 @@ namespace Norvelix
 			m_puzzleChecker.Setup(puzzleEntity, this, new List<IPuzzleSolveCondition>{this});
 			// With no units assigned, every child unit becomes a key.
 			if(0 == m_keyboardUnits.Count){
-				KeyboardUnit[] units = GetComponentsInChildren<KeyboardUnit>();
-				m_keyboardUnits = new List<KeyboardUnit>(units);
+				m_keyboardUnits = new List<KeyboardUnit>(GetComponentsInChildren<KeyboardUnit>());
 			}
 			for(int i = 0; i < m_keyboardUnits.Count; i++){
 				m_keyboardUnits[i].Setup(this);

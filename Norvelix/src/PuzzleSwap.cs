@@ -38,8 +38,7 @@ namespace Norvelix
             // order.
             if (m_swapUnits.Count == 0)
             {
-                var units = GetComponentsInChildren<SwapUnit>();
-                m_swapUnits = new List<SwapUnit>(units);
+                m_swapUnits = new List<SwapUnit>(GetComponentsInChildren<SwapUnit>());
             }
 
             var solvesConditions = new List<IPuzzleSolveCondition>();

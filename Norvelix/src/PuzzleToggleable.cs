@@ -42,8 +42,7 @@ namespace Norvelix
             // Child ToggleUnits are gathered only when the inspector list is empty. A filled list
             // is used exactly as given.
             if (m_toggleUnits.Count == 0) {
-                ToggleUnit[] afterLoading = GetComponentsInChildren<ToggleUnit> ();
-                m_toggleUnits = new List<ToggleUnit> (afterLoading);
+                m_toggleUnits = new List<ToggleUnit> (GetComponentsInChildren<ToggleUnit> ());
             }
 
             List<IPuzzleSolveCondition> solveConditions = new List<IPuzzleSolveCondition> ();
@@ -51,7 +50,7 @@ namespace Norvelix
                 // Setup must run before the checker receives the conditions, because HasSolved
                 // reads the logic object that Setup creates.
                 m_toggleUnits [i].Setup (this);
-                solveConditions.Add (m_toggleUnits [i] as IPuzzleSolveCondition);
+                solveConditions.Add (m_toggleUnits [i]);
             }          
 
             m_puzzleChecker = GetComponent<IPuzzleChecker> ();

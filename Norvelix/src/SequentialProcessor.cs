@@ -32,8 +32,7 @@ namespace Norvelix
             // hierarchy order. Either way, each unit's index is its list position.
             if (m_sequenceUnits.Count == 0)
             {
-                var seqGridUnits = GetComponentsInChildren<SequenceUnit>();
-                m_sequenceUnits = new List<SequenceUnit>(seqGridUnits);
+                m_sequenceUnits = new List<SequenceUnit>(GetComponentsInChildren<SequenceUnit>());
             }
             for (int i = 0; i < m_sequenceUnits.Count; ++i)
             {
