@@ -291,8 +291,7 @@ namespace Norvelix
         /// </summary>
         public void PlaySound(string audioClipName, int loopCount = 1, bool isFade = false, Action onStopCallback = null)
         {
-            bool exists = m_audioClips.ContainsKey(audioClipName);
-            if (exists == true)
+            if (m_audioClips.ContainsKey(audioClipName))
             {
                 BaseSound validSound = GetAvailableSound();
                 if (null != validSound)

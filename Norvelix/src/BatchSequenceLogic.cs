@@ -57,8 +57,7 @@ namespace Norvelix
 
         public void AddBatch(int maxSequences)
         {
-            BatchSequenceData data = new BatchSequenceData(maxSequences);
-            AddBatch(data);
+            AddBatch(new BatchSequenceData(maxSequences));
         }
 
         public void AddBatch(BatchSequenceData sequenceData)
@@ -132,8 +131,7 @@ namespace Norvelix
             if (m_shouldMatchAnyInBatch)
             {
                 BatchSequenceData batch = m_batches[m_currentBatchIndex];
-                bool isMatch = batch.m_values.Contains(sequence);
-                if (isMatch)
+                if (batch.m_values.Contains(sequence))
                 {
                     m_sequenceController.DequeueSequence();
                     return m_sequenceController.Count();

@@ -45,8 +45,7 @@ namespace Norvelix
 
         public void AddText(Text textObject)
         {
-            TypeWriterText text = new TypeWriterText(textObject);
-            m_texts.Enqueue(text);
+            m_texts.Enqueue(new TypeWriterText(textObject));
         }
 
         void Reset()

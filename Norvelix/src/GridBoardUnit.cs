@@ -51,8 +51,7 @@ namespace Norvelix
         /// </summary>
         public bool Equals(GridBoardMoveData other)
         {
-            bool flag = (From.Equals(other.From) && To.Equals(other.To)) || (From.Equals(other.To) && To.Equals(other.From));
-            return flag;
+            return (From.Equals(other.From) && To.Equals(other.To)) || (From.Equals(other.To) && To.Equals(other.From));
         }
     }
 

@@ -18,7 +18,7 @@ namespace Norvelix
         public void SetSize(Vector2 size)
         {
             // Sets sizeDelta, which matches the rendered size only when anchors do not stretch.
-            m_image.rectTransform.sizeDelta = new Vector2(size.x, size.y);
+            m_image.rectTransform.sizeDelta = size;
         }
 
         public void SetColor(string color)

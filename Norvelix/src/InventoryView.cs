@@ -213,8 +213,7 @@ namespace Norvelix
             
             if (m_inventoryBars[m_curShownInventoryBar+1].HasAtLeastOneItem() == true)
             {
-                int newShownBarIdx = m_curShownInventoryBar + 1;
-                SwapVisibilityBars(newShownBarIdx);
+                SwapVisibilityBars(m_curShownInventoryBar + 1);
             }
         }
 
@@ -225,8 +224,7 @@ namespace Norvelix
                 return;
             }
 
-            int newShownBarIdx = m_curShownInventoryBar - 1;
-            SwapVisibilityBars(newShownBarIdx);
+            SwapVisibilityBars(m_curShownInventoryBar - 1);
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace Norvelix
 		}
 		public void ForceSolve(){
 			if(!m_hasPlacedCorrectly){
-				Vector2 correctPos = GetSolvedPos();
-				SetPlacedCorrectly(correctPos);
+				SetPlacedCorrectly(GetSolvedPos());
 			}
 		}
 

@@ -21,8 +21,7 @@ namespace Norvelix
         {
             if (Exists(path))
             {
-                string jsonData = File.ReadAllText(path);
-                return JsonUtility.FromJson<T>(jsonData);
+                return JsonUtility.FromJson<T>(File.ReadAllText(path));
             }
 
             // A missing file gives default(T), so reference types come back null.

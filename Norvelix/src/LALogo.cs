@@ -40,8 +40,7 @@ public class LALogo : MonoBehaviour, IViewListener
             if (m_counterChangeTitle > .2f && !m_hasChanged)
             {
                 m_hasChanged = true;
-                var data = new SetVisibleData("TitleScreen", true, true);
-                m_sceneController.ProcessSceneEvent(data);
+                m_sceneController.ProcessSceneEvent(new SetVisibleData("TitleScreen", true, true));
             }
         }
 

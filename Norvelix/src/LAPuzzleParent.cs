@@ -65,10 +65,9 @@ public class LAPuzzleParent : MonoBehaviour, IPuzzleController
             var puzzleEntitiesData = sceneData.m_puzzleEntitiesData;
             for (int i = 0; i < puzzleEntitiesData.Count; ++i)
             {
-                var puzzleEntData = puzzleEntitiesData[i];
                 // The list index is passed along because only index 0 is shown at once. Solved,
                 // non-always-accessible entries are skipped, so index 0 may create nothing.
-                PopulatePuzzleEntity(puzzleEntData, i);
+                PopulatePuzzleEntity(puzzleEntitiesData[i], i);
             }
 
             // Runs only after every entity exists, so each can look up the others while finishing

@@ -68,8 +68,7 @@ namespace Norvelix
 					isNewStage = true;
 				}
 			}else{
-				bool shouldResetStage_ = CheckTriesExceed();
-				if(shouldResetStage_){
+				if(CheckTriesExceed()){
 					// ResetStage tells the listeners itself.
 					ResetStage(shouldResetStage);
 					return;

@@ -87,8 +87,7 @@ namespace Norvelix {
 
       // The all-solved sound takes precedence. The partial sound plays only when this piece is
       // solved and others remain.
-      bool hasSolvedAllEntities = m_puzzleEntity.HasAllPuzzleEntitiesSolved();
-      if (hasSolvedAllEntities) {
+      if (m_puzzleEntity.HasAllPuzzleEntitiesSolved()) {
         if (null != m_sfxAllSolved) {
           m_sfxAllSolved.Play();
         }

@@ -77,8 +77,7 @@ namespace Norvelix
             {
                 if (m_swipeUnits[i].IsSwiping())
                 {
-                    var isCollding = IsColliding(m_swipeUnits[i]);
-                    m_swipeUnits[i].SwipeToCandidatePos(!isCollding);
+                    m_swipeUnits[i].SwipeToCandidatePos(!IsColliding(m_swipeUnits[i]));
                 }
             }
 

@@ -36,9 +36,8 @@ namespace Norvelix
             // The pair key names the button and picks its label, and the pair value is the
             // language id stored in the settings.
             foreach (KeyValuePair<string, string> langPair in GameConstants.LOCALIZED_LANGUAGES) {
-                var button = (GameObject)Instantiate(LanguageButtonPrefab);
-                string buttonName = "button_" + langPair.Key;
-                button.name = buttonName;
+                var button = Instantiate(LanguageButtonPrefab);
+                button.name = "button_" + langPair.Key;
                 button.transform.SetParent(LanguageButtonLayout.transform, false);
                 SelectLangButton langButton = button.GetComponent<SelectLangButton>();
                 // A prefab without SelectLangButton is still placed in the layout but never set up

@@ -32,8 +32,7 @@ namespace Norvelix {
             // The result ranges from 0 to Length-1, so m_incorrectNotifIds must hold at least one
             // id.
             int idx = random.Next(0, m_incorrectNotifIds.Length);
-            string curLang = m_settingsData.Lang;
-            m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(curLang, m_incorrectNotifIds[idx]));
+            m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(m_settingsData.Lang, m_incorrectNotifIds[idx]));
         }
 
         #region implemented interfaces
@@ -42,8 +41,7 @@ namespace Norvelix {
             // Only newly added items are announced; adding an item already held stays silent.
             if (ev.m_isNew) {
                 string curLang = m_settingsData.Lang;
-                string pickPrefixId = "pick_inventory_prefix";
-                string pickPrefix = m_localizationManager.GetLocalizedText(curLang, pickPrefixId);
+                string pickPrefix = m_localizationManager.GetLocalizedText(curLang, "pick_inventory_prefix");
                 string invText = m_localizationManager.GetLocalizedText(curLang, ev.m_textId);
                 // The localized prefix is joined directly to the item name and shown in a fixed
                 // colour instead of the view's default.
@@ -59,16 +57,14 @@ namespace Norvelix {
                 ShowRandomIncorrectInventory();
             
             } else {
-                string curLang = m_settingsData.Lang;
-                m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(curLang, incorrectNotifId));
+                m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(m_settingsData.Lang, incorrectNotifId));
             }
 		}
 
         #endregion
 
         public void ShowStoryText(string txtId) {
-            string curLang = m_settingsData.Lang;
-            m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(curLang, txtId));
+            m_storyTextView.ShowText(m_localizationManager.GetLocalizedText(m_settingsData.Lang, txtId));
         }
 
     }

@@ -28,8 +28,7 @@ namespace Norvelix
 
 		public void AddTransition( ITransitionable transitionable, string transitionId )
 		{
-			TransitionTask transitionTask = new TransitionTask( transitionable, transitionId );
-			m_transitionQueues.Enqueue( transitionTask );
+			m_transitionQueues.Enqueue( new TransitionTask( transitionable, transitionId ) );
 		}
 		
 		public void UpdateTransitions()

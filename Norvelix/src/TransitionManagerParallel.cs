@@ -18,8 +18,7 @@ namespace Norvelix
 
         public void AddTransition(ITransitionable transitionable, string transitionId)
         {
-            TransitionTask transitionTask = new TransitionTask(transitionable, transitionId);
-            m_transitionLists.Add(transitionTask);
+            m_transitionLists.Add(new TransitionTask(transitionable, transitionId));
         }
 
         public void UpdateTransitions()

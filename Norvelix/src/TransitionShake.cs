@@ -15,13 +15,12 @@ namespace Norvelix
 
         public void SetShake(RectTransform rectTransform, ShakeRotationData shakeData)
         {
-            int loopCount = shakeData.m_tween.m_loop.m_loopCount;
             rectTransform.DOPunchRotation(
                 new Vector3(0f, 0f, shakeData.m_strength), // strength
                 shakeData.m_tween.m_duration, //duration
                 shakeData.m_vibrato, //vibrato
                 elasticity: 1
-            ).SetDelay(shakeData.m_tween.m_delay).SetEase(shakeData.m_tween.m_easeType).SetLoops(loopCount, shakeData.m_tween.m_loop.m_loopType);
+            ).SetDelay(shakeData.m_tween.m_delay).SetEase(shakeData.m_tween.m_easeType).SetLoops(shakeData.m_tween.m_loop.m_loopCount, shakeData.m_tween.m_loop.m_loopType);
         }
 
         public string GetTransitionName()

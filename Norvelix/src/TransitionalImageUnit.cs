@@ -44,8 +44,7 @@ namespace Norvelix {
 
         private bool CanTransit() {
             // Taps during a fade are ignored, so the index cannot run ahead of the visible image.
-            bool canTransit = !m_transitionUtil.IsPlaying(m_image);
-            return canTransit;
+            return !m_transitionUtil.IsPlaying(m_image);
         }
 
         private void OnTap(BaseEventData baseEvent) {

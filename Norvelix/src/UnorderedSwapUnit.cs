@@ -36,8 +36,7 @@ namespace Norvelix
         public SwapCheckerData GetSwapCheckerData()
         {
             // The Id stays with the unit while group and index follow the slot it now occupies.
-            var newCheckData = new SwapCheckerData(m_checkerData.Id, m_unitData.m_group, m_unitData.m_idx);
-            return newCheckData;
+            return new SwapCheckerData(m_checkerData.Id, m_unitData.m_group, m_unitData.m_idx);
         }
 
         private void OnTap(BaseEventData baseEvent)
