@@ -75,7 +75,7 @@ namespace Norvelix
 			int idx = m_draggableObject.GetAxisInt();
 
 			// An axis index of 2 is not a Vector2 component, so no clamping is done for it.
-			if (idx != 2)
+			if (idx != (int)DragAxis.Both)
 			{
 				Vector2 pos = m_rectTransform.anchoredPosition;
 

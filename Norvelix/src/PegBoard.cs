@@ -142,7 +142,7 @@ namespace Norvelix
                     jumpedUnit.SetEmpty(true);
                     // The jumped peg is removed and the FROM and TO states are swapped, moving the
                     // peg into the hole.
-                    m_swapController.SetSwap(m_selectedUnits[0], m_selectedUnits[1]);
+                    m_swapController.SetSwap(m_selectedUnits[FROM], m_selectedUnits[TO]);
                 }
                 m_selectedUnits.Clear();
             }

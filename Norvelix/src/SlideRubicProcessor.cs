@@ -127,7 +127,7 @@ namespace Norvelix
                         // tweens in, so it appears to enter from outside. The sign flips on axis
                         // 0. For example, width 100, first x 0, m_axis 0 and direction 1 give a
                         // start at x -100.
-                        var mul = m_axis == 0 ? -m_direction : m_direction;
+                        var mul = m_axis == ROW ? -m_direction : m_direction;
                         firstPos[m_axis] = firstData.Pos[m_axis] + (m_onSlidingUnits[i].GetSize()[m_axis] * mul);
                         m_onSlidingUnits[i].SetSlideFrom(firstData, firstPos);
                     }
