@@ -262,10 +262,10 @@ namespace Norvelix
             }
 
             // disable all  objs
-            foreach(var i in m_soundSources)
+            foreach(var source in m_soundSources)
             {
                 // Every source starts inactive so GetAvailableSound treats it as free.
-                i.gameObject.SetActive(false);
+                source.gameObject.SetActive(false);
             }
         }
 
@@ -274,12 +274,12 @@ namespace Norvelix
         /// </summary>
         BaseSound GetAvailableSound()
         {
-            foreach (var i in m_soundSources)
+            foreach (var source in m_soundSources)
             {
-                if (!i.gameObject.activeSelf)
+                if (!source.gameObject.activeSelf)
                 {
-                    i.gameObject.SetActive(true);
-                    return i;
+                    source.gameObject.SetActive(true);
+                    return source;
                 }
             }
 
@@ -321,17 +321,17 @@ namespace Norvelix
 
         public void SetFXVolume(float volume)
         {
-            foreach (var i in m_soundSources)
+            foreach (var source in m_soundSources)
             {
-                i.SetVolume(volume);
+                source.SetVolume(volume);
             }
         }
 
         public void StopAllAudio()
         {
-            foreach (var i in m_soundSources)
+            foreach (var source in m_soundSources)
             {
-                i.StopSoundImmediate();
+                source.StopSoundImmediate();
             }
         }
 
@@ -342,17 +342,17 @@ namespace Norvelix
         public void StopAudioByName(string audioClipName, bool isFade = false, float delay = 1.0f)
         {
             List<BaseSound> matchingSource = new List<BaseSound>();
-            foreach (var i in m_soundSources)
+            foreach (var source in m_soundSources)
             {
-                if (i.GetAudioName() == audioClipName)
+                if (source.GetAudioName() == audioClipName)
                 {
-                    matchingSource.Add(i);
+                    matchingSource.Add(source);
                 }
             }
 
-            foreach (var i in matchingSource)
+            foreach (var source in matchingSource)
             {
-                BaseSound bSound = i;
+                BaseSound bSound = source;
                 if (isFade)
                 {
                     bSound.StopFadeSound(
@@ -371,9 +371,9 @@ namespace Norvelix
         /// </summary>
         public bool IsSoundPlaying(string audioClipName)
         {
-            foreach (var i in m_soundSources)
+            foreach (var source in m_soundSources)
             {
-                if (i.IsPlaying() && i.GetAudioName() == audioClipName)
+                if (source.IsPlaying() && source.GetAudioName() == audioClipName)
                 {
                     return true;
                 }

@@ -114,9 +114,9 @@ namespace Norvelix
             }
             // Picks two different indices in the range from 0 up to the card count.
             List<int> randomValues = MathExtensions.GetRandomValue(0, m_cardUnits.Count, 2, true);
-            var unitA = randomValues[0];
-            var unitB = randomValues[1];
-            m_swapController.SetSwap(m_cardUnits[unitA], m_cardUnits[unitB]);
+            var indexA = randomValues[0];
+            var indexB = randomValues[1];
+            m_swapController.SetSwap(m_cardUnits[indexA], m_cardUnits[indexB]);
             if(null != m_sfxSwap)
             {
                 m_sfxSwap.Play();

@@ -61,8 +61,8 @@ namespace Norvelix
 			IGameStarter gameStarter = puzzleEntity.GetGameStarter();
 			m_diaryController = gameStarter.GetController<DiaryController>();
 			m_inventoryController = gameStarter.GetController<InventoryController>();
-            LocalizationManager localmngr = gameStarter.GetGameEngine().GetSystem<LocalizationManager>();
-            m_text.text = localmngr.GetLocalizedText(m_textId);
+            LocalizationManager localizationManager = gameStarter.GetGameEngine().GetSystem<LocalizationManager>();
+            m_text.text = localizationManager.GetLocalizedText(m_textId);
 
             m_audioManager = gameStarter.GetGameEngine().GetSystem<AudioManager>();
 

@@ -18,7 +18,7 @@ namespace Norvelix
         /// <summary>
         /// Sends the build index to every system in registration order.
         /// </summary>
-        void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode m)
+        void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
         {
             for (int i = 0; i < m_systems.Count; ++i)
             {
@@ -35,7 +35,7 @@ namespace Norvelix
             {
                 Instance = this;
                 InitSystems();
-                StartSystem();
+                StartSystems();
                 UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
             }
             else
@@ -75,7 +75,7 @@ namespace Norvelix
         /// Runs only after all systems are initialized, so StartSystem can fetch any registered
         /// system.
         /// </summary>
-        void StartSystem()
+        void StartSystems()
         {
             for (int i = 0; i < m_systems.Count; ++i)
             {

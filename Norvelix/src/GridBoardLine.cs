@@ -15,15 +15,15 @@ namespace Norvelix
 			gameObject.SetActive(flag);
 		}
 
-		public void Render(int idx)
+		public void Render(int colorIdx)
 		{
 			SetShow(true);
 
 			// Out of range colour indices fall back to the first or last sprite; an empty sprite
 			// list throws.
-			int i = Mathf.Clamp(idx, 0, m_sprites.Count - 1);
+			int spriteIdx = Mathf.Clamp(colorIdx, 0, m_sprites.Count - 1);
 
-			m_image.sprite = m_sprites[i];
+			m_image.sprite = m_sprites[spriteIdx];
 		}
 	}
 }

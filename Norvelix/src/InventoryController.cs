@@ -148,10 +148,10 @@ namespace Norvelix
         /// <summary>
         /// An unknown id removes nothing, but the view is still rebuilt and hidden.
         /// </summary>
-        public void RemoveInventory(string inventory)
+        public void RemoveInventory(string inventoryId)
         {
             List<InventoryUnitData> inventories = m_inventoryData.m_inventories;
-            int foundIdx = inventories.FindIndex(l => l.m_inventoryId == inventory);
+            int foundIdx = inventories.FindIndex(data => data.m_inventoryId == inventoryId);
             if (foundIdx != -1)
             {
                 inventories.RemoveAt(foundIdx);

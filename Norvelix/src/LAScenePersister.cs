@@ -100,11 +100,11 @@ public class LAScenePersister : MonoBehaviour, IPersister, IGenericPersister<LAS
     }
     #endregion
 
-    public static string GetEditableSceneDataPath(string curScene) {
-        return System.IO.Path.Combine (Application.persistentDataPath, curScene + GameConstants.EDITABLE_SAVED_DATA_SUFFIX + GameConstants.SAVED_FILE_FORMAT);
+    public static string GetEditableSceneDataPath(string sceneId) {
+        return System.IO.Path.Combine (Application.persistentDataPath, sceneId + GameConstants.EDITABLE_SAVED_DATA_SUFFIX + GameConstants.SAVED_FILE_FORMAT);
     }
 
-    public static string GetFixedSceneDataPath(string curScene) {
-        return System.IO.Path.Combine(Application.dataPath + "/Resources/" + GameConstants.SAVED_DATA_FOLDER + "/", curScene + GameConstants.SAVED_FILE_FORMAT);
+    public static string GetFixedSceneDataPath(string sceneId) {
+        return System.IO.Path.Combine(Application.dataPath + "/Resources/" + GameConstants.SAVED_DATA_FOLDER + "/", sceneId + GameConstants.SAVED_FILE_FORMAT);
     }
 }

@@ -43,9 +43,9 @@ namespace Norvelix
 
 			List<IPuzzleProgressListener> progressListeners = new List<IPuzzleProgressListener>{this};
 			foreach(GameObject listener in m_listeners){
-				IPuzzleProgressListener progress = listener.GetComponent<IPuzzleProgressListener>();
-				if(null != progress){
-					progressListeners.Add(progress);
+				IPuzzleProgressListener progressListener = listener.GetComponent<IPuzzleProgressListener>();
+				if(null != progressListener){
+					progressListeners.Add(progressListener);
 				}
 			}
 			// Created before the processors are set up, because each processor keeps this shared

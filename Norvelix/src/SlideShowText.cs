@@ -49,10 +49,10 @@ namespace Norvelix
 			
 			// Slides beyond the configured caption list reuse its last entry; an empty list makes
 			// this index -1 and the lookup fails.
-			int fillIdx = Mathf.Clamp( curSlide, 0, m_textsPerSlides.Count - 1 );
-			for (int i = 0; i < m_textsPerSlides[fillIdx].m_txtIds.Count; ++i)
+			int slideIdx = Mathf.Clamp( curSlide, 0, m_textsPerSlides.Count - 1 );
+			for (int i = 0; i < m_textsPerSlides[slideIdx].m_txtIds.Count; ++i)
 			{
-				string txt = m_locManager.GetLocalizedText( m_textsPerSlides[fillIdx].m_txtIds[i].m_txtId );
+				string txt = m_locManager.GetLocalizedText( m_textsPerSlides[slideIdx].m_txtIds[i].m_txtId );
 				
 				// Ids with no translation leave their caption hidden instead of showing
 				// placeholder text.
@@ -61,7 +61,7 @@ namespace Norvelix
 					// More ids than Text fields all land on the last field, and the last one
 					// written wins.
 					int idx = Mathf.Clamp( i, 0, m_texts.Count -1 );
-					FadeInText( idx, m_textsPerSlides[fillIdx].m_txtIds[i].m_duration, m_textsPerSlides[fillIdx].m_txtIds[i].m_delay, txt );
+					FadeInText( idx, m_textsPerSlides[slideIdx].m_txtIds[i].m_duration, m_textsPerSlides[slideIdx].m_txtIds[i].m_delay, txt );
 				}
 			}	
 		}

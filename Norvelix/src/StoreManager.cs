@@ -89,9 +89,9 @@ namespace Norvelix
             }
 
             var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
-            foreach (var obj in _storeManager.StoreProductDatas)
+            foreach (var entry in _storeManager.StoreProductDatas)
             {
-                builder.AddProduct(obj.Key, obj.Value._type);
+                builder.AddProduct(entry.Key, entry.Value._type);
             }
 
             UnityPurchasing.Initialize(this, builder);

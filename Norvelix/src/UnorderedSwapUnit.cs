@@ -49,12 +49,12 @@ namespace Norvelix
             return m_unitData;
         }
 
-        public void Swap(UnorderedSwapUnitData t)
+        public void Swap(UnorderedSwapUnitData swapData)
         {
-            m_unitData = t;
+            m_unitData = swapData;
             // The parent is moved first so the slot's position and rotation are applied in the new
             // parent's space.
-            transform.SetParent(t.m_parent);
+            transform.SetParent(swapData.m_parent);
             m_image.rectTransform.SetPos(m_unitData.m_pos);
             m_image.rectTransform.SetRotation(m_unitData.m_rotation);
         }
