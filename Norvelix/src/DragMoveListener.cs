@@ -46,9 +46,9 @@ namespace Norvelix
 		/// Called on every solve check, so a transition that is already playing is left to run
 		/// rather than restarted each frame.
 		/// </summary>
-		public void HasDragMoveSolved(bool flag)
+		public void HasDragMoveSolved(bool hasSolved)
 		{
-			if (flag)
+			if (hasSolved)
 			{
 				foreach (KeyValuePair<GameObject, ITransitionable> keyValue in m_transitionables)
 				{

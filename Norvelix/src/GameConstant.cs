@@ -14,7 +14,7 @@ namespace Norvelix
     public interface IToggleListener
     {
         void SetupToggleListener();
-        void OnSetToggle(bool flag);
+        void OnSetToggle(bool isOn);
     }
 
     public interface IInventoryListener
@@ -26,7 +26,7 @@ namespace Norvelix
     public interface IDragMoveListener
     {
         void SetupDragMoveListener(GameEngine gameEngine);
-        void HasDragMoveSolved(bool flag);
+        void HasDragMoveSolved(bool hasSolved);
     }
 
     public interface IVisibilityCondition

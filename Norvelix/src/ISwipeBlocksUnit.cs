@@ -13,7 +13,7 @@ namespace Norvelix
 
         Vector2 GetCandidatePos();
 
-        void SwipeToCandidatePos(bool flag);
+        void SwipeToCandidatePos(bool canMove);
 
         bool IsSwiping();
 

@@ -10,7 +10,7 @@ namespace Norvelix
         /// <summary>
         /// The axis enum as an int, used as the Vector2 component index for single-axis blocks.
         /// </summary>
-        private int m_swipeAx;
+        private int m_swipeAxisIndex;
         [SerializeField] private float m_maxMagnitude = 200;
         
         public RectTransform m_rectTransform;
@@ -32,7 +32,7 @@ namespace Norvelix
             m_originPos = m_rectTransform.anchoredPosition;
             ResetBlocksUnit();
 
-            m_swipeAx = Convert.ToInt32(m_swipeAxis);
+            m_swipeAxisIndex = Convert.ToInt32(m_swipeAxis);
 
             if (m_sfxComponent != null)
             {
@@ -50,9 +50,9 @@ namespace Norvelix
             return m_rectTransform.anchoredPosition + m_moveCandidatePos;
         }
 
-        public void SwipeToCandidatePos(bool flag)
+        public void SwipeToCandidatePos(bool canMove)
         {
-            if (flag)
+            if (canMove)
             {
                 // Applying the move clears it, so the same delta is not added again on the next
                 // update.
@@ -105,7 +105,7 @@ namespace Norvelix
             }
             else if (m_swipeAxis != SwipeAxis.None)
             {
-                m_moveCandidatePos[m_swipeAx] = candidateMovePos[m_swipeAx];
+                m_moveCandidatePos[m_swipeAxisIndex] = candidateMovePos[m_swipeAxisIndex];
             }
             
         }

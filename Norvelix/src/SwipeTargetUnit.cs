@@ -54,9 +54,9 @@ namespace Norvelix
             return m_rectTransform.anchoredPosition + m_deltaPos;
         }
 
-        public void SwipeToCandidatePos(bool flag)
+        public void SwipeToCandidatePos(bool canMove)
         {
-            if (flag)
+            if (canMove)
             {
                 // The offset builds up each free frame, so a clear path lets the target travel
                 // further.

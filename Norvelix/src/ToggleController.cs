@@ -77,10 +77,10 @@ namespace Norvelix
             m_toggledUnit = null;
         }
 
-        private void OnSetToggle(bool flag) {
+        private void OnSetToggle(bool isOn) {
             for (int i = 0; i < m_toggleListeners.Count; i++) 
             {
-                m_toggleListeners[i].OnSetToggle(flag);
+                m_toggleListeners[i].OnSetToggle(isOn);
             }
         }
     }

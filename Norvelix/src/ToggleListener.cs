@@ -28,13 +28,13 @@ namespace Norvelix
             }
         }
 
-        public void OnSetToggle (bool flag)
+        public void OnSetToggle (bool isOn)
         {
             for (int i = 0; i < m_transitionables.Count; i++) 
             {
                 // True plays m_toggleOnId on every collected transitionable, and false plays
                 // m_toggleOffId.
-                m_transitionables[i].SetPlay(flag ? m_toggleOnId : m_toggleOffId);
+                m_transitionables[i].SetPlay(isOn ? m_toggleOnId : m_toggleOffId);
             }
         }
 
