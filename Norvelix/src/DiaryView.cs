@@ -16,7 +16,7 @@ namespace Norvelix
         private DiaryData m_diaryData;
         private NoteDiaryData m_noteDiaryData;
         private int m_curShownIdx = 0;
-        private int m_prevLastIdx = 0;
+        private int m_prevDataCount = 0;
 
         public int m_diaryIdx;
 
@@ -69,9 +69,9 @@ namespace Norvelix
                 return;
             }
 
-            if(m_prevLastIdx != dataList.Count)
+            if(m_prevDataCount != dataList.Count)
             {
-                m_prevLastIdx = dataList.Count;
+                m_prevDataCount = dataList.Count;
                 m_curShownIdx = dataList.Count - 1;
                 ShowDiary(dataList[m_curShownIdx].m_id);
             }

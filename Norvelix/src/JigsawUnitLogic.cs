@@ -13,7 +13,7 @@ namespace Norvelix
 		const string m_onStartTransitionId = "OnDragStart";
 		const string m_onEndTransitionId = "OnDragEnd";
 		const string m_onLockedTransitionId = "OnLocked";
-		List<Vector2> m_correctPos;
+		List<Vector2> m_correctPoses;
 		DraggableObject m_draggable;
 		RectTransform m_rectTransform;
 		Vector2 m_initialPos;
@@ -22,9 +22,9 @@ namespace Norvelix
 		bool m_hasPlacedCorrectly;
 		bool m_isHeadstart;
 
-		public JigsawUnitLogic(GameObject gameObject, List<Vector2> correctPos){
+		public JigsawUnitLogic(GameObject gameObject, List<Vector2> correctPoses){
 			// Copies the list, so later edits to the caller's list do not change the targets.
-			m_correctPos = new List<Vector2>(correctPos);
+			m_correctPoses = new List<Vector2>(correctPoses);
 			m_rectTransform = gameObject.GetComponent<RectTransform>();
 			m_initialPos = m_rectTransform.anchoredPosition;
 			m_initialScale = m_rectTransform.localScale;
@@ -105,9 +105,9 @@ namespace Norvelix
 
 		Vector2 GetSolvedPos(){
 			// Takes the first nonzero target; zero is returned if every target is zero.
-			for(int i = 0; i < m_correctPos.Count; i++){
-				if(Vector2.zero != m_correctPos[i]){
-					return m_correctPos[i];
+			for(int i = 0; i < m_correctPoses.Count; i++){
+				if(Vector2.zero != m_correctPoses[i]){
+					return m_correctPoses[i];
 				}
 			}
 			return Vector2.zero;
@@ -115,11 +115,11 @@ namespace Norvelix
 		Vector2 GetCorrectPos(){
 			Vector2 correctPos = Vector2.zero;
 			if(!m_isHeadstart){
-				for(int i = 0; i < m_correctPos.Count; i++){
+				for(int i = 0; i < m_correctPoses.Count; i++){
 					// Example: a drop at (10, 20) with target (0, 0)... is 22.4 away, within 25;
 					// the first target in range wins.
-					if(Vector2.Distance(m_rectTransform.anchoredPosition, m_correctPos[i]) <= DISTANCE_MAGNITUDE ){
-						correctPos = m_correctPos[i];
+					if(Vector2.Distance(m_rectTransform.anchoredPosition, m_correctPoses[i]) <= DISTANCE_MAGNITUDE ){
+						correctPos = m_correctPoses[i];
 						break;
 					}
 				}

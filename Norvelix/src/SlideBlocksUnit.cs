@@ -45,7 +45,7 @@ namespace Norvelix
         public TweenData m_tweenData;
         private Image m_image;
         private SlideBlocksData m_unitData;
-        private bool m_isSliding;
+        private bool m_isSwiping;
         private RectTransform m_rectTransform;
         private ISlideBlocksProcessor m_processor;
         private TransitionUtil m_transitionUtil = new TransitionUtil();
@@ -73,7 +73,7 @@ namespace Norvelix
             {
                 return;
             }
-            m_isSliding = true;
+            m_isSwiping = true;
             m_processor.StartSwipeUnit(swipeMov, this);
         }
 
@@ -87,12 +87,12 @@ namespace Norvelix
         }
 
         /// <summary>
-        /// The sliding flag clears and the processor is notified even when the start was rejected.
+        /// The swiping flag clears and the processor is notified even when the start was rejected.
         /// Processors ignore such ends through m_canProcess.
         /// </summary>
         public void OnEndSwipe(SwipeMovement swipeMov)
         {
-            m_isSliding = false;
+            m_isSwiping = false;
             m_processor.EndSwipeUnit();
         }
 
@@ -121,7 +121,7 @@ namespace Norvelix
         {
             // A tile counts as sliding while its image still tweens from an earlier move, so a new
             // swipe waits for it; the swipe already under way on the tile does not count.
-            return !m_isSliding && m_transitionUtil.IsPlaying(m_image);
+            return !m_isSwiping && m_transitionUtil.IsPlaying(m_image);
         }
         public bool IsPivot() {
             return m_isEmpty;

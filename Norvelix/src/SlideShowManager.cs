@@ -20,7 +20,7 @@ namespace Norvelix
 	    private List< ITransitionable > m_slides = new List< ITransitionable >();
 	    
 		private ITransitionManager m_transitionManager = new TransitionManagerQueue();
-		private int m_curTransition = -1;
+		private int m_lastTransitionCount = -1;
         #endregion
 		
 		public void AddSlideShowListener( ISlideShowListener listener )
@@ -51,13 +51,13 @@ namespace Norvelix
 			m_transitionManager.UpdateTransitions();
 			// The queue shrinks by one as each slide finishes, so a changed count marks a slide
 			// boundary.
-			if (m_curTransition != m_transitionManager.CountTransition())
+			if (m_lastTransitionCount != m_transitionManager.CountTransition())
 			{
-				m_curTransition = m_transitionManager.CountTransition();
+				m_lastTransitionCount = m_transitionManager.CountTransition();
 				
 				// With 4 slides the count runs 4, 3, 2, 1, 0, so the index runs 0, 1, 2, 3, 4; a
 				// count of 0 gives 4, which is out of range.
-				int curIdx = Mathf.Abs( m_curTransition - m_slideObjects.Count );
+				int curIdx = Mathf.Abs( m_lastTransitionCount - m_slideObjects.Count );
 				// disable obj			
 				if (curIdx > 0 && curIdx < m_slideObjects.Count)
 				{

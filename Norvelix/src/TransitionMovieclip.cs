@@ -34,7 +34,7 @@ namespace Norvelix
         /// <summary>
         /// Step direction through m_clips: 1 forward, -1 backward in ping-pong.
         /// </summary>
-        int m_counterClip = 1;
+        int m_clipStep = 1;
         bool m_isPlaying;
         float m_counter;
         int m_curClip;
@@ -46,7 +46,7 @@ namespace Norvelix
             m_counter = 0f;
             m_curClip = 0;
             m_counterDelay = 0f;
-            m_counterClip = 1;
+            m_clipStep = 1;
             m_loopsLeft = m_loopCount;
         }
 
@@ -139,7 +139,7 @@ namespace Norvelix
             if (m_counter > m_clips[m_curClip].m_duration)
             {
                 m_counter = 0f;
-                m_curClip += m_counterClip;
+                m_curClip += m_clipStep;
 
                 if (m_curClip >= m_clips.Count || m_curClip < 0)
                 {
@@ -180,10 +180,10 @@ namespace Norvelix
         {
             if (m_isPingpong)
             {
-                m_counterClip *= -1;
+                m_clipStep *= -1;
                 // Moves back two steps: one to undo the overshoot, one to avoid repeating the end
                 // frame. With 4 frames, index 4 becomes 2.
-                m_curClip += m_counterClip * 2;
+                m_curClip += m_clipStep * 2;
             }
             else 
             {

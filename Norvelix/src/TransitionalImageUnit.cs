@@ -19,7 +19,7 @@ namespace Norvelix {
         private PuzzleTransitional m_puzzleTransitional;
         private ImageUtil m_imageUtil;
         private TransitionUtil m_transitionUtil = new TransitionUtil ();
-        private int m_curSprite;
+        private int m_curSpriteIdx;
         /// <summary>
         /// 1 while moving toward the last sprite, -1 while moving back toward 0.
         /// </summary>
@@ -31,13 +31,13 @@ namespace Norvelix {
         private void SetFadeImg() {
             // The sprite is swapped and alpha is set to 0 before the fade starts, so the new image
             // fades in from invisible.
-            m_image.sprite = m_sprites[m_curSprite].Sprt;
+            m_image.sprite = m_sprites[m_curSpriteIdx].Sprt;
 			m_image.SetNativeSize ();
 			m_imageUtil.SetAlpha (0);
             // A zero Pos means keep the current position, so a sprite cannot be placed exactly at
             // (0,0) this way.
-            if (m_sprites[m_curSprite].Pos != Vector2.zero ) {
-                m_imageUtil.SetPos(m_sprites[m_curSprite].Pos);
+            if (m_sprites[m_curSpriteIdx].Pos != Vector2.zero ) {
+                m_imageUtil.SetPos(m_sprites[m_curSpriteIdx].Pos);
             }
             m_transitionUtil.SetFade(m_image, m_fadeData);
         }
@@ -61,7 +61,7 @@ namespace Norvelix {
         /// </summary>
         public bool HasSolved ()
         {
-            return !m_transitionUtil.IsPlaying(m_image) && m_curSprite == m_correctSpriteIdx;
+            return !m_transitionUtil.IsPlaying(m_image) && m_curSpriteIdx == m_correctSpriteIdx;
         }
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace Norvelix {
         /// </summary>
         public void ForceSolve ()
         {
-            m_curSprite = m_correctSpriteIdx;
-            m_image.sprite = m_sprites[m_curSprite].Sprt;
+            m_curSpriteIdx = m_correctSpriteIdx;
+            m_image.sprite = m_sprites[m_curSpriteIdx].Sprt;
 			m_image.SetNativeSize ();
         }
 		#endregion
@@ -101,10 +101,10 @@ namespace Norvelix {
 
             // With 3 sprites and m_shouldRestart set, taps go 0,1,2,0. Without it the index stays
             // at 2, but the fade still replays.
-            if (m_curSprite < m_sprites.Count - 1) {
-                m_curSprite++;
+            if (m_curSpriteIdx < m_sprites.Count - 1) {
+                m_curSpriteIdx++;
             } else if (m_shouldRestart) {
-                m_curSprite = 0;
+                m_curSpriteIdx = 0;
             }
 
             SetFadeImg();
@@ -117,8 +117,8 @@ namespace Norvelix {
             }
 
             // At index 0 nothing happens and no fade plays.
-            if (m_curSprite > 0) {
-                m_curSprite--;
+            if (m_curSpriteIdx > 0) {
+                m_curSpriteIdx--;
                 SetFadeImg();
             }
         }   
@@ -127,17 +127,17 @@ namespace Norvelix {
             // With 3 sprites, taps go 0,1,2,1,0,1. The turn happens on the tap that would pass an
             // end, so each end is shown once.
             if (m_pingPongDirection == 1) {
-                if (m_curSprite < m_sprites.Count - 1) {
-                    m_curSprite++;
+                if (m_curSpriteIdx < m_sprites.Count - 1) {
+                    m_curSpriteIdx++;
                 } else {
-                    m_curSprite--;
+                    m_curSpriteIdx--;
                     m_pingPongDirection = -1;
                 }
             } else {
-                if (m_curSprite > 0) {
-                    m_curSprite--;
+                if (m_curSpriteIdx > 0) {
+                    m_curSpriteIdx--;
                 } else {
-                    m_curSprite++;
+                    m_curSpriteIdx++;
                     m_pingPongDirection = 1;
                 }
             }
