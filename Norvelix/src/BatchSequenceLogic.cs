@@ -125,7 +125,7 @@ namespace Norvelix
         /// <summary>
         /// Returns the remaining count after a match, or -1 on a miss; 0 means the batch is done.
         /// </summary>
-        public int IsMatchCurrentBatchSequence(int sequence)
+        public int MatchCurrentBatchSequence(int sequence)
         {
 
             if (m_shouldMatchAnyInBatch)

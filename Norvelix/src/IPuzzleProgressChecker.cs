@@ -20,7 +20,7 @@ namespace Norvelix
             bool shouldResetSegment);
 
         int GetCurStage();
-        int GetCurTries();
+        int GetTriesLeft();
 
         void ResetStage(bool shouldResetStage);
     }

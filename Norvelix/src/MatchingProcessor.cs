@@ -60,7 +60,7 @@ namespace Norvelix
 			}else{
 				if(isContain){
 					TryAddToggleable(matchingUnit, isContain, idx);
-				}else if(m_progressChecker.GetCurTries() == 1){
+				}else if(m_progressChecker.GetTriesLeft() == 1){
 					ClearAndReset();
 				}
 			}

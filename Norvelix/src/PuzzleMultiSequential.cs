@@ -66,7 +66,7 @@ namespace Norvelix
         }
         public void OnProcessSequential(SequentialProcessorEvent ev)
         {
-            if(ev.m_isMatch < 0)
+            if(ev.m_matchResult < 0)
             {
                 if(m_maxTries > 0)
                 {
@@ -83,7 +83,7 @@ namespace Norvelix
                     }
                 }
             }
-            else if (ev.m_isMatch == 0 && false == ev.m_canNextBatch)
+            else if (ev.m_matchResult == 0 && false == ev.m_canNextBatch)
             {
                 SetCurStage(m_curStage + 1);
             }

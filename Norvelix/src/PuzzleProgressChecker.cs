@@ -47,8 +47,7 @@ namespace Norvelix
 		public int GetCurStage(){
 			return m_curStage;
 		}
-		public int GetCurTries(){
-			// Returns the tries left, not the tries used.
+		public int GetTriesLeft(){
 			return m_maxTries - m_curTries;
 		}
 

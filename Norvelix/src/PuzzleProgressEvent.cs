@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Norvelix
 {
 	/// <summary>
-	/// Progress snapshot sent to listeners; m_curTries holds the tries remaining.
+	/// Progress snapshot sent to listeners.
 	/// </summary>
 	public struct PuzzleProgressEvent
 	{
@@ -11,15 +11,15 @@ namespace Norvelix
 		public bool m_shouldNextSegment;
 		public int m_curStage;
 		public int m_curSegment;
-		public int m_curTries;
+		public int m_triesLeft;
 		public bool m_isLastStage;
 
-		public PuzzleProgressEvent(bool isNewStage, bool shouldNext, int curStage, int curSegment, int curTries, bool isLastStage){
+		public PuzzleProgressEvent(bool isNewStage, bool shouldNext, int curStage, int curSegment, int triesLeft, bool isLastStage){
 			m_isNewStage = isNewStage;
 			m_shouldNextSegment = shouldNext;
 			m_curStage = curStage;
 			m_curSegment = curSegment;
-			m_curTries = curTries;
+			m_triesLeft = triesLeft;
 			m_isLastStage = isLastStage;
 		}
 	}

@@ -79,7 +79,7 @@ namespace Norvelix
         public void OnProgress(PuzzleProgressEvent ev)
         {
             if(ev.m_isLastStage == false) { 
-                if (ev.m_curTries >= m_tries.Count)
+                if (ev.m_triesLeft >= m_tries.Count)
                 {
                     for (int i = 0; i < m_tries.Count; i++)
                     {
@@ -88,7 +88,7 @@ namespace Norvelix
                 }
                 else
                 {
-                    m_tries[ev.m_curTries].SetPlay("OnInactive");
+                    m_tries[ev.m_triesLeft].SetPlay("OnInactive");
                 }
             }
 

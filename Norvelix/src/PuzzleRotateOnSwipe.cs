@@ -20,7 +20,7 @@ namespace Norvelix {
     public void OnProgress(PuzzleProgressEvent progressEv) {
       // A miss that leaves every try unused means the tries ran out and the checker went back to
       // stage 0, so every combination starts again.
-      if (m_maxTries > 0 && !progressEv.m_shouldNextSegment && progressEv.m_curTries == m_maxTries) {
+      if (m_maxTries > 0 && !progressEv.m_shouldNextSegment && progressEv.m_triesLeft == m_maxTries) {
         for (int i = 0; i < m_rotateProcessors.Count; i++) {
           m_rotateProcessors[i].ResetProgress();
         }

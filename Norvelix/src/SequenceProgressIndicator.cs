@@ -97,15 +97,15 @@ namespace Norvelix
             }
             SetStages(curStage);
             // A running sequence animation is never interrupted, so a result arriving meanwhile
-            // shows nothing. Any m_isMatch above -1 counts as correct, except a finished batch
+            // shows nothing. Any m_matchResult above -1 counts as correct, except a finished batch
             // without segments, which plays its own animation below.
-            if(null != m_seq && !m_seq.IsPlayingAny() && (ev.m_isMatch != 0 || m_segments.Count > 0)) 
+            if(null != m_seq && !m_seq.IsPlayingAny() && (ev.m_matchResult != 0 || m_segments.Count > 0)) 
             {
-                m_seq.SetPlay(ev.m_isMatch > -1 ? "OnCorrect" : "OnIncorrect");
+                m_seq.SetPlay(ev.m_matchResult > -1 ? "OnCorrect" : "OnIncorrect");
             }
             // A miss that leaves no try used means the tries ran out and the puzzle restarted, so
             // the lit segment goes back to the first.
-            if(ev.m_isMatch < 0 && curTries == 0 && m_maxTries > 0 && m_curSegment > 0)
+            if(ev.m_matchResult < 0 && curTries == 0 && m_maxTries > 0 && m_curSegment > 0)
             {
                 m_segments[m_curSegment].SetPlay("OnInactive");
                 m_curSegment = 0;
@@ -113,14 +113,14 @@ namespace Norvelix
             }
             // A finished batch with another to come moves the lit segment one step. This needs one
             // more segment than there are batch advances.
-            if(ev.m_isMatch == 0 && m_segments.Count > 0 && ev.m_canNextBatch) 
+            if(ev.m_matchResult == 0 && m_segments.Count > 0 && ev.m_canNextBatch) 
             {
                 m_segments[m_curSegment].SetPlay("OnInactive");
                 m_curSegment++;
                 m_segments[m_curSegment].SetPlay("OnActive");
             }
             // Without segments, a finished batch plays its own animation instead.
-            if(ev.m_isMatch == 0 && m_segments.Count == 0 && null != m_seq && !m_seq.IsPlayingAny()) 
+            if(ev.m_matchResult == 0 && m_segments.Count == 0 && null != m_seq && !m_seq.IsPlayingAny()) 
             {
                 m_seq.SetPlay("OnCorrectSegment");
             }

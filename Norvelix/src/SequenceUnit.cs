@@ -10,11 +10,11 @@ namespace Norvelix
     /// </summary>
     public struct SequentialProcessorEvent 
     {
-        public int m_isMatch;
+        public int m_matchResult;
         public bool m_canNextBatch;
-        public SequentialProcessorEvent(int isMatch, bool canNextBatch) 
+        public SequentialProcessorEvent(int matchResult, bool canNextBatch) 
         {
-            m_isMatch = isMatch;
+            m_matchResult = matchResult;
             m_canNextBatch = canNextBatch;
         }
     }

@@ -84,11 +84,11 @@ namespace Norvelix
                 return false;
             }
             var currentIdx = sequenceUnit.GetIndex();
-            var isMatch = m_batchSequenceLogic.IsMatchCurrentBatchSequence(currentIdx);
+            var matchResult = m_batchSequenceLogic.MatchCurrentBatchSequence(currentIdx);
             var isCanNextBatch = false;
             // Finishing a batch either queues the next one or, when none is left, marks the puzzle
             // solved.
-            if (isMatch == 0)
+            if (matchResult == 0)
             {
                 isCanNextBatch = m_batchSequenceLogic.SetNextBatch();
                 if (isCanNextBatch)
@@ -103,7 +103,7 @@ namespace Norvelix
             // The listener is optional.
             if(null != m_listener) 
             {
-                m_listener.OnProcessSequential(new SequentialProcessorEvent(isMatch, isCanNextBatch));
+                m_listener.OnProcessSequential(new SequentialProcessorEvent(matchResult, isCanNextBatch));
             }
             return true;
         }

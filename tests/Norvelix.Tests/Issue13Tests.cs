@@ -127,7 +127,7 @@ public class Issue13Tests
     {
         public int m_triesLeft;
         public void OnInitProgress(int maxStage, int maxTries) { m_triesLeft = maxTries; }
-        public void OnProgress(PuzzleProgressEvent ev) { m_triesLeft = ev.m_curTries; }
+        public void OnProgress(PuzzleProgressEvent ev) { m_triesLeft = ev.m_triesLeft; }
     }
 
     static RotateOnSwipeUnit Wheel(Component parent, string name)

@@ -10,7 +10,7 @@ public class Issue3Tests
     class Results : ISequentialProcessorListener
     {
         public List<int> Got = new List<int>();
-        public void OnProcessSequential(SequentialProcessorEvent ev) { Got.Add(ev.m_isMatch); }
+        public void OnProcessSequential(SequentialProcessorEvent ev) { Got.Add(ev.m_matchResult); }
     }
 
     static GameObject Go(string name, Transform parent = null)
